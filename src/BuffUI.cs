@@ -119,7 +119,7 @@ public class BuffUI : Window
         }
 
         float seqTimes = 1;
-        if (MainUI.GetInstance().liLian_Model != LiLianModel.None)
+        if (MainUI.GetInstance().liLian_Model != EnumLiLianModel.None)
         {
             seqTimes = PlayerPrefs.GetFloat(PlayerDataInfo.data_xulie_times);
             // Training modes take the per-letter time from prefs and add a stored reaction

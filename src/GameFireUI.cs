@@ -213,7 +213,7 @@ public class GameFireUI : Window
 			gObject.TweenMove(new Vector2((int)rect.position.x, (float)((int)rect.position.y)), 0.5f);
 			contentPane.GetChild("hand").visible = true;
 			contentPane.GetChild("hand").position = button.position;
-			_guideLayer.GetChild("btn_jixu").onClick.Add(delegate
+			_guideLayer.GetChild("btn_jixu").onClick.Add(delegate ()
 			{
 				Debug.Log("点击继续2");
 			});
@@ -411,7 +411,7 @@ public class GameFireUI : Window
 					txt_time.text = "0s";
 					isTime = false;
 				}
-				PlayerData.GetInstance().OnHideBar(_isShow: false);
+				PlayerData.GetInstance().OnHideBar(false);
 				MainUI.isJiLuTime = false;
 			}
 			// The warning shows below 25 percent of max health but above zero: 20 of 100 shows it,
@@ -435,12 +435,12 @@ public class GameFireUI : Window
 			GTween.To(jump_pos, _model_pos, _speedTime).OnUpdate(delegate(GTweener gtweener)
 			{
 				btn_jump.position = gtweener.value.vec3;
-			}).OnComplete(delegate
+			}).OnComplete(delegate ()
 			{
 				GTween.To(_model_pos, attack_pos, _speedTime).OnUpdate(delegate(GTweener gtweener)
 				{
 					btn_jump.position = gtweener.value.vec3;
-				}).OnComplete(delegate
+				}).OnComplete(delegate ()
 				{
 					jump_pos = btn_jump.position;
 				});
@@ -448,12 +448,12 @@ public class GameFireUI : Window
 			GTween.To(attack_pos, _model_pos, _speedTime).OnUpdate(delegate(GTweener gtweener)
 			{
 				btn_attack.position = gtweener.value.vec3;
-			}).OnComplete(delegate
+			}).OnComplete(delegate ()
 			{
 				GTween.To(_model_pos, jump_pos, _speedTime).OnUpdate(delegate(GTweener gtweener)
 				{
 					btn_attack.position = gtweener.value.vec3;
-				}).OnComplete(delegate
+				}).OnComplete(delegate ()
 				{
 					attack_pos = btn_attack.position;
 				});
@@ -528,8 +528,8 @@ public class GameFireUI : Window
 			totalTime = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)) / 2f;
 		}
 		LookAdsUI.isCloseAds = true;
-		PlayerData.GetInstance().OnHideBar(_isShow: true);
-		GTween.DelayedCall(0.3f).OnComplete(delegate
+		PlayerData.GetInstance().OnHideBar(true);
+		GTween.DelayedCall(0.3f).OnComplete(delegate ()
 		{
 			PlayerController.GetInstance().isCheckHaveMan();
 		});

@@ -2,6 +2,7 @@ using UnityEngine;
 using FairyGUI;
 using System.Text.RegularExpressions;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Shop window listing every hero with a gold or diamond buy button, depending on how far the
