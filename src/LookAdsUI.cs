@@ -70,10 +70,10 @@ public class LookAdsUI : Window
     void OnMoneyGet()
     {
         int moneySum = PlayerPrefs.GetInt(PlayerDataInfo.data_player_total_diamond);
-        // Only checks that there are at least 3 gems; the spend and the revive are left to the
-        // evt_reward_index_6 listeners.
+        // Spends 3 gems, then revives through the evt_reward_index_6 listeners, as the ad does.
         if (moneySum >= 3)
         {
+            PlayerPrefs.SetInt(PlayerDataInfo.data_player_total_diamond, moneySum - 3);
             Messenger.Broadcast(PlayerEvent.evt_reward_index_6);
         }
         else
