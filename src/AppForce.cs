@@ -8,6 +8,8 @@ public class AppForce : MonoBehaviour
         DontDestroyOnLoad(this);
         // The screen never dims while this object exists.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        // Starts the welvabex SDK; this is the main thread, where its native work is dispatched.
+        welvabex.SdkLoader.init();
     }
 
     // 游戏被切换的时候
