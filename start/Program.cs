@@ -14,11 +14,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        if (args.Length == 3 && args[0] == "stats-server")
-        {
-            StatsServer.Run(int.Parse(args[1], CultureInfo.InvariantCulture), args[2], CancellationToken.None);
-            return 0;
-        }
+        if (args.Length > 0 && args[0] == "stats-server") return StatsServer.Command(args);
         bool fast = Array.IndexOf(args, "--fast") >= 0;
         var lines = new BlockingCollection<string>();
         var reader = new Thread(() =>
