@@ -381,6 +381,9 @@ public class MainUI : MonoBehaviour
         {
             Stage.inst.gameObject.GetComponent<AudioSource>().volume = 0;
         }
+        // The music follows its setting now and whenever SetUI's music toggle changes it.
+        Messenger.AddListener<int>(PlayerEvent.evt_audio_state, OnMusicState);
+        OnMusicState(2);
         OnGuideGame();
 
         // Gift drops are checked every 0.2 s after a 5 s start. Boss attacks happen every 3 s.
@@ -1372,6 +1375,22 @@ public class MainUI : MonoBehaviour
         Debug.Log((DisplayObject)context.initiator);
     }
 
+    void OnMusicState(int type)
+    {
+        GameObject musci = GameObject.Find("Musci");
+        if (type == 2 && musci)
+        {
+            if (PlayerPrefs.GetInt(PlayerDataInfo.data_music_state) == 1)
+            {
+                musci.GetComponent<AudioSource>().Play();
+            }
+            else
+            {
+                musci.GetComponent<AudioSource>().Stop();
+            }
+        }
+    }
+
     void OnTouchBeginModel()
     {
         GObject currentCliked = GRoot.inst.touchTarget;
@@ -1840,6 +1859,11 @@ public class MainUI : MonoBehaviour
             PlayerPrefs.SetFloat(PlayerDataInfo.data_player_upExp, upExp);
             txt_player_level.text = levle.ToString();
             OnAutoBuyShopItem();
+            if (gcom_playerUpUI == null)
+            {
+                gcom_playerUpUI = new PlayerUpUI();
+            }
+            gcom_playerUpUI.Show();
         }
         PlayerPrefs.SetFloat(PlayerDataInfo.data_player_atExp, atExp);
         // The progress bar is shown as a percentage. With 30 out of 120, it shows 25.

@@ -46,7 +46,8 @@ static class Program
             camera.AddComponent<CameraMove>();
             new GameObject("MainUI").AddComponent<MainUI>().r_hecheng_effect = Resources.Load<GameObject>("Effects/hecheng");
             new GameObject("JsonSaveData").AddComponent<JsonSaveData>();
-            new GameObject("Musci").AddComponent<AudioSource>();
+            // The music plays on awake, as its AudioSource is set in the editor.
+            new GameObject("Musci").AddComponent<AudioSource>().Play();
             new GameObject("Light_main");
             new GameObject("Light_yello");
         });
