@@ -59,7 +59,7 @@ public class AddSpeedUI : Window
         {
             Umeng.Analytics.Event("speed_diamond_time");
             int time = PlayerPrefs.GetInt(PlayerDataInfo.data_speed_diamond_time);
-            PlayerPrefs.SetInt(PlayerDataInfo.data_speed_diamond_time, time);
+            PlayerPrefs.SetInt(PlayerDataInfo.data_speed_diamond_time, time + 1);
             _diamond -= needMoney;
             PlayerPrefs.SetInt(PlayerDataInfo.data_player_total_diamond, _diamond);
             Messenger.Broadcast(PlayerEvent.evt_merge_diamond);
@@ -114,7 +114,7 @@ public class AddSpeedUI : Window
 
         Umeng.Analytics.Event("speed_ad_time");
         int time = PlayerPrefs.GetInt(PlayerDataInfo.data_speed_ad_time);
-        PlayerPrefs.SetInt(PlayerDataInfo.data_speed_diamond_time, time);
+        PlayerPrefs.SetInt(PlayerDataInfo.data_speed_ad_time, time + 1);
         double _kuatianTime = double.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_shouyi_jiaben)) - TimeManger.GetTimeStamp();
         _kuatianTime = _kuatianTime > 0 ? _kuatianTime : 0;
         double _timeNow = _kuatianTime + TimeManger.GetLiftTimes(60);
