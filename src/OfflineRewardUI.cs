@@ -37,7 +37,7 @@ public class OfflineRewardUI : FairyGUI.Window
             OnMoneySpeed();
         }); ;
 
-        btn_ads.text ="[size=50]"+ LanguageManger.OnLanguageChage(3)+ "[/size] x20";
+        btn_ads.text ="[size=50]"+ LanguageManger.OnLanguageChage(3)+ "[/size] x" + PlayerDataInfo.COUNT_ADS_REWARD;
 
 
         // ** ads speed
