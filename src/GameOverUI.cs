@@ -227,7 +227,7 @@ public class GameOverUI : Window
 
 
 
-        Umeng.GA.FinishLevel(PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
+        Umeng.GA.FinishLevel((PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka) - 1).ToString());
 
         contentPane.GetChild("tu_star").visible = false;
     }
