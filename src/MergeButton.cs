@@ -75,11 +75,11 @@ public class MergeButton : GButton
             // The button text is the hero level, and the config key is 1000 plus the level. For
             // example, "3" gives 1003.
             int selectHeroid = 1000 + int.Parse(this.text);
-            txt.text = "+" + (InitData.cfg_heroBase_list[selectHeroid].Income * 5).ToString();
+            // The paid multiplier is 5 at the base rate and otherwise 10 times the rate. For
+            // example, rate 4 pays 40 times Income.
+            var bei = PlayerDataInfo.COUNT_DATA_BEILV >1? 10* (int)PlayerDataInfo.COUNT_DATA_BEILV : 5;
+            txt.text = "+" + (InitData.cfg_heroBase_list[selectHeroid].Income * bei).ToString();
             t.Play(() => {
-                // The paid multiplier is 5 at the base rate and otherwise 10 times the rate. For
-                // example, rate 4 pays 40 times Income.
-                var bei = PlayerDataInfo.COUNT_DATA_BEILV >1? 10* (int)PlayerDataInfo.COUNT_DATA_BEILV : 5;
                 string awardgold = string.Empty + (InitData.cfg_heroBase_list[selectHeroid].Income * bei);
                 MainUI.GetInstance().OnGoldAdd(awardgold);
                 this.GetChild("txt_shouyi").visible = false;
