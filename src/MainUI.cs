@@ -1779,7 +1779,7 @@ public class MainUI : MonoBehaviour
         // as strings, and a value of 0 means inactive.
         if (valueTime > 0)
         {
-            gcom_main_ui.GetChild("txt_shijian").text = TimeManger.parseTimeSeconds((int)valueTime2, 0);
+            gcom_main_ui.GetChild("txt_shijian").text = TimeManger.parseTimeSeconds((int)valueTime, 0);
             PlayerDataInfo.COUNT_DATA_BEILV = 4;
             if (txt_jiabei == null)
             {
