@@ -91,10 +91,21 @@ internal static class UiDriver
     }
 
     // A finger drag from one object to another. Unless onDragStart prevents it, the object itself is dragged onto
-    // the target; otherwise a drag started with DragDropManager drops on the target.
+    // the target; otherwise a drag started with DragDropManager drops on the target. A finger dragging an item of a
+    // list that isn't draggable swipes the list, the item moving to where the other item was.
     public static bool Drag(GObject from, GObject to)
     {
-        if (Blocked(from) != null || Blocked(to) != null || !from.draggable) return false;
+        if (Blocked(from) != null || Blocked(to) != null) return false;
+        if (!from.draggable)
+        {
+            if (!(from.parent is GList list) || to.parent != list) return false;
+            Run(() =>
+            {
+                TouchDown(from);
+                list.scrollPane.Swipe(from.x - to.x, from.y - to.y);
+            });
+            return true;
+        }
         Run(() =>
         {
             TouchDown(from);

@@ -132,6 +132,13 @@ namespace FairyGUI
         public EventListener onScroll => _onScroll ??= new EventListener(owner);
         public EventListener onScrollEnd => _onScrollEnd ??= new EventListener(owner);
 
+        // A finger's swipe: the view moves, then the scroll ends.
+        internal void Swipe(float dx, float dy)
+        {
+            SetPos(posX + dx, posY + dy);
+            _onScrollEnd?.Call();
+        }
+
         // Moves the view (kept within the content); onScroll fires when it moved.
         internal void SetPos(float xv, float yv)
         {
