@@ -3054,7 +3054,8 @@ public class MainUI : MonoBehaviour
 
     public void OnLevelTimeData(int level)
     {
-        StartCoroutine(PostUrl("http://www.stats-host.example:8019/api/timeApi", level));
+        // GameOverUI calls this in the battle scene, where this MainUI is gone: the post runs on the UI's timer host.
+        Timers.inst.StartCoroutine(PostUrl("http://www.stats-host.example:8019/api/timeApi", level));
     }
 
     IEnumerator PostUrl(string url, int level)

@@ -135,6 +135,15 @@ namespace FairyGUI
         }
     }
 
+    // FairyGUI's timer host: a coroutine started here runs on the stage's driver, which lives across scene loads.
+    public class Timers
+    {
+        public static Timers inst { get; } = new Timers();
+
+        public Coroutine StartCoroutine(System.Collections.IEnumerator routine) =>
+            Stage.inst.gameObject.GetComponent<StageEngine>().StartCoroutine(routine);
+    }
+
     public static class StageCamera
     {
         static Camera _main;
