@@ -11,15 +11,20 @@ using Xunit;
 
 static class PlayerControllerSetup
 {
+    // The stats server's stand-in on this machine, where the game's posts in this process go (through the proxy
+    // setting HttpClient reads once per process).
+    internal static string statsLog;
+
     [ModuleInitializer]
     internal static void Init()
     {
-        if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        }
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null) Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        statsLog = Path.Combine(dir, "stats.log");
+        StatsServer.Start(0, statsLog, System.Threading.CancellationToken.None, out int port);
+        foreach (string name in new[] { "HTTP_PROXY", "http_proxy" }) Environment.SetEnvironmentVariable(name, "http://127.0.0.1:" + port);
+        foreach (string name in new[] { "NO_PROXY", "no_proxy" }) Environment.SetEnvironmentVariable(name, null);
     }
 }
 
@@ -325,6 +330,22 @@ public class PlayerControllerTests
         Frames(1);
         Assert.True(MainUI.gcom_gameSuccessUI.isShowing);
         Assert.False(pc.isBossBox);
+    }
+
+    // Issue 13: the won challenge's GameOverUI posts the level's timings, which reach the stats server's stand-in.
+    [Fact]
+    public void AWonChallengePostsItsTimingsToTheStatsServer()
+    {
+        Battle(2, null, guanka: 7);
+        MainUI.xulie_time = 12.3456f;
+        Tap("btn_jump");
+        for (int i = 0; i < 500 && !(File.Exists(PlayerControllerSetup.statsLog) && File.ReadAllText(PlayerControllerSetup.statsLog).Contains("level=7 ")); i++)
+        {
+            Frames(1);
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.True(MainUI.gcom_gameSuccessUI.isShowing);
+        Assert.Matches(@"uuid=\S+ level=7 game_time=\S{5} xulie_time=12\.34 fanying_time=\S{5} xuelie_success_time=\S{5}", File.ReadAllText(PlayerControllerSetup.statsLog));
     }
 
     [Fact]
