@@ -100,8 +100,8 @@ public class StartupTests
     {
         foreach (var (button, factor) in new[] { ("btn_get", 1), ("btn_ads", 3) })
         {
-            var run = Away(1000);
             long start = Now;
+            var run = Away(1000);
             string screen = run.Play("wait 0.2", "click OfflineRewardUI/" + button, "wait 0.2", "screen");
             long end = Now;
             Assert.DoesNotContain("OfflineRewardUI", screen);
