@@ -112,6 +112,19 @@ public class MenuTests
         Assert.Equal(1, run.Int(PlayerDataInfo.data_role_select_time_ + 1005));
     }
 
+    // B9: a swipe turns the carousel to another unlocked hero, who is selected and shown on the main screen.
+    [Fact]
+    public void GallerySwipesToAnUnlockedHeroAndSelectsIt()
+    {
+        var run = new GameRun();
+        run.Play("wait 0.2");
+        run.Edit(p => p[PlayerDataInfo.data_model_hero_idMax] = 2);
+        string o = run.Play("wait 1", "click MainUI/btn_select", "drag SelectHeroUI/vir_list/2 SelectHeroUI/vir_list/1",
+            "click SelectHeroUI/btn_select", "wait 0.2", "screen");
+        Assert.Equal("  heroIcon -> 2", GameRun.Line(o, "heroIcon"));
+        Assert.Equal(2, run.Int(PlayerDataInfo.data_model_hero_id));
+    }
+
     // B10: the three toggles are saved and shown as saved the next time.
     [Fact]
     public void SettingsTogglesAreSavedAndShownAgain()
