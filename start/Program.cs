@@ -16,6 +16,11 @@ static class Program
     {
         if (args.Length > 0 && args[0] == "stats-server") return StatsServer.Command(args);
         bool fast = Array.IndexOf(args, "--fast") >= 0;
+        // Unless a proxy is set, the game's posts go to the stats server's stand-in on this machine (port 8019).
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")) && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY")))
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:8019");
+        }
         var lines = new BlockingCollection<string>();
         var reader = new Thread(() =>
         {
