@@ -245,8 +245,8 @@ public class GameOverUI : Window
         // Dividing by Length − 1 assumes one extra piece in the string. For "#0.5#0.7" the pieces
         // are "", 0.5 and 0.7, but "" cannot be parsed.
         _ave_time = (_ave_time*1.0f)/(time_array.Length-1);
-        // A result near zero or negative is replaced by the default 0.7119.
-        if (_ave_time <= 0.0001)
+        // A result near zero, negative, or undefined (no time recorded this run) is replaced by the default 0.7119.
+        if (!(_ave_time > 0.0001))
         {
             _ave_time = 0.7119f;
         }

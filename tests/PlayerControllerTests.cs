@@ -332,11 +332,13 @@ public class PlayerControllerTests
         Assert.False(pc.isBossBox);
     }
 
-    // Issue 13: the won challenge's GameOverUI posts the level's timings, which reach the stats server's stand-in.
+    // Issue 13: the won challenge's GameOverUI posts the level's timings, which reach the stats server's stand-in;
+    // with no reaction time recorded in the run, it shows the default one.
     [Fact]
     public void AWonChallengePostsItsTimingsToTheStatsServer()
     {
         Battle(2, null, guanka: 7);
+        PlayerPrefs.SetString(PlayerDataInfo.data_danju_fanying_time, "0");
         MainUI.xulie_time = 12.3456f;
         Tap("btn_jump");
         for (int i = 0; i < 500 && !(File.Exists(PlayerControllerSetup.statsLog) && File.ReadAllText(PlayerControllerSetup.statsLog).Contains("level=7 ")); i++)
@@ -345,6 +347,7 @@ public class PlayerControllerTests
             System.Threading.Thread.Sleep(10);
         }
         Assert.True(MainUI.gcom_gameSuccessUI.isShowing);
+        Assert.Equal("0.711s", MainUI.gcom_gameSuccessUI.contentPane.GetChild("txt_at_time").text);
         Assert.Matches(@"uuid=\S+ level=7 game_time=\S{5} xulie_time=12\.34 fanying_time=\S{5} xuelie_success_time=\S{5}", File.ReadAllText(PlayerControllerSetup.statsLog));
     }
 
