@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<Animator> playing = new List<Animator>();
 
         public float speed { get; set; } = 1;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
 
         public void SetInteger(string name, int value)
         {
@@ -138,8 +137,6 @@ namespace UnityEngine
     {
         Material[] shared = { new Material(Shader.Find("Standard")) };
         bool instanced;
-
-        public Material sharedMaterial => shared[0];
 
         // Reading material or materials gives this renderer its own copies, as in Unity.
         public Material material { get => materials[0]; set { shared = new[] { value }; instanced = true; } }
