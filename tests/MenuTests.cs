@@ -339,18 +339,21 @@ public class MenuTests
         Assert.Equal(25, run.Int(PlayerDataInfo.data_player_total_diamond));
     }
 
-    // B16: a spin costs 5 gems and shows a prize; an ad spin uses a free charge and no gems.
+    // B16: a spin costs 5 gems and shows a prize, collected once after the wheel stops; an ad spin uses a free
+    // charge and no gems.
     [Fact]
     public void WheelSpinsForGemsOrAFreeCharge()
     {
         var run = new GameRun();
-        string o = run.Play(Cmd("wait 1", Shown.Rich, "click MainUI/btn_reward", "click RewardUI/btn_get", "wait 3", "screen",
-            "click RewardUI/btn_ads", "wait 3", "screen"));
+        string o = run.Play(Cmd("wait 1", Shown.Rich, "click MainUI/btn_reward", "click RewardUI/btn_get", "wait 0.5",
+            "click RewardUI/reward/btn_reward", "wait 2.5", "screen", "click RewardUI/reward/btn_reward",
+            "click RewardUI/reward/btn_reward", "click RewardUI/btn_ads", "wait 3", "screen"));
         string first = Shown.Block(o.Substring(0, o.LastIndexOf("scene Main")), "RewardUI");
         Assert.Matches("txt_reward \".+\"", first);
         Assert.Contains("txt_number \"剩余次数[b](3/3)[/b]\"", first);
         Assert.Contains("txt_number \"免费次数：[b](2/3)[/b]\"", Shown.Block(o, "RewardUI"));
-        Assert.Equal(95, run.Int(PlayerDataInfo.data_player_total_diamond));
+        Assert.Equal(2, o.Split("can't tap RewardUI/reward/btn_reward: 'btn_reward' is not shown").Length - 1);
+        Assert.Equal(first.Contains("\"钻石x10\"") ? 105 : 95, run.Int(PlayerDataInfo.data_player_total_diamond));
         Assert.Equal(2, run.Int(PlayerDataInfo.data_reward_number));
     }
 
