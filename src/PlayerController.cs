@@ -44,6 +44,15 @@ public class PlayerController : MonoBehaviour
         instance = this;
     }
 
+    // The battle's frames: the level timings' game_time is counted here, as MainUI.Update does on the main screen.
+    void Update()
+    {
+        if (MainUI.isJiLuTime)
+        {
+            MainUI.game_time += Time.deltaTime;
+        }
+    }
+
     void Start()
     {
         s_index_pos = 0;

@@ -337,9 +337,13 @@ public class PlayerControllerTests
     [Fact]
     public void AWonChallengePostsItsTimingsToTheStatsServer()
     {
+        MainUI.game_time = 0;
         Battle(2, null, guanka: 7);
+        float start = Time.time - 3 * Engine.frameStep;
         PlayerPrefs.SetString(PlayerDataInfo.data_danju_fanying_time, "0");
         MainUI.xulie_time = 12.3456f;
+        Wait(1.5f);
+        float ran = Time.time - start;
         Tap("btn_jump");
         for (int i = 0; i < 500 && !(File.Exists(PlayerControllerSetup.statsLog) && File.ReadAllText(PlayerControllerSetup.statsLog).Contains("level=7 ")); i++)
         {
@@ -348,7 +352,10 @@ public class PlayerControllerTests
         }
         Assert.True(MainUI.gcom_gameSuccessUI.isShowing);
         Assert.Equal("0.711s", MainUI.gcom_gameSuccessUI.contentPane.GetChild("txt_at_time").text);
-        Assert.Matches(@"uuid=\S+ level=7 game_time=\S{5} xulie_time=12\.34 fanying_time=\S{5} xuelie_success_time=\S{5}", File.ReadAllText(PlayerControllerSetup.statsLog));
+        var post = System.Text.RegularExpressions.Regex.Match(File.ReadAllText(PlayerControllerSetup.statsLog),
+            @"uuid=\S+ level=7 game_time=(\S{5}) xulie_time=12\.34 fanying_time=\S{5} xuelie_success_time=\S{5}");
+        Assert.True(post.Success);
+        Assert.InRange(float.Parse(post.Groups[1].Value), ran - 2 * Engine.frameStep, ran + Engine.frameStep);
     }
 
     [Fact]
