@@ -63,6 +63,9 @@ public class BuffEffect : MonoBehaviour
        
         PlayerController.GetInstance().backgroun_audio.volume = 0.17F;
         PlayerController.GetInstance().OnLianXueGongJi(_attack_number);
+        // The explosion made in Start is only used by OnDelete.
+        Destroy(baozha_clip.gameObject);
+        Destroy(baozha_effect);
         Destroy(gameObject);
     }
 

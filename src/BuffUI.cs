@@ -168,19 +168,23 @@ public class BuffUI : Window
             if (str.Length==1)// 第一次点击，时间间歇不算入反应时间
             {
                 isTestTime = true;
-                // Subtracts the 0.34-second delay before input opens, so that delay is not counted
+                // Subtracts the 0.35-second delay before input opens, so that delay is not counted
                 // as reaction time.
-                MainUI.fanying_time -= 0.34f;
+                MainUI.fanying_time -= 0.35f;
             }
-            Debug.Log("  targe_buff.Substring =        " + targe_buff.Substring(str.Length, 1));
-            if (targe_buff.Substring(str.Length, 1) == "a")
+            // A finished sequence has no next letter to hint.
+            if (str.Length < targe_buff.Length)
             {
-                Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 2, 1);
+                Debug.Log("  targe_buff.Substring =        " + targe_buff.Substring(str.Length, 1));
+                if (targe_buff.Substring(str.Length, 1) == "a")
+                {
+                    Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 2, 1);
 
-            }
-            else if (targe_buff.Substring(str.Length, 1)== "j")
-            {
-                Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 1, 1);
+                }
+                else if (targe_buff.Substring(str.Length, 1)== "j")
+                {
+                    Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 1, 1);
+                }
             }
         }
         if (typeBuff==1)

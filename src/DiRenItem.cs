@@ -32,7 +32,7 @@ public class DiRenItem : MonoBehaviour
                 guankaInt = 500 + (guankaInt % 500 == 0 ? 500 : guankaInt % 500);
             }
             // Levels below 1 use a 1 second wait instead of reading the table.
-            _actTime = guankaInt < 1 ? 1 : InitData.cfg_levelData_list[guankaInt].ActTime;
+            _actTime = guankaInt < 0 ? 1 : InitData.cfg_levelData_list[guankaInt].ActTime;
         }
         else
         {
@@ -88,6 +88,7 @@ public class DiRenItem : MonoBehaviour
 
                       AudioSource audio1 = Instantiate(Resources.Load("Audios/shiWu_clip", typeof(AudioSource))) as AudioSource;
                       audio1.Play();
+                      Destroy(audio1.gameObject, 3);
 
                       OnAttackHero();
                       PlayerController.attack_Number = 0;
@@ -102,10 +103,10 @@ public class DiRenItem : MonoBehaviour
                         {
                             // Goes back to its starting point and attacks again while active and
                             // the player has health left.
-                            transform.position = move_pos[0];
                             Destroy(go_huXue, 3);
                             if (this != null)
                             {
+                                transform.position = move_pos[0];
                                 if (gameObject.activeSelf && PlayerController.atplayerXue > 0)
                                 {
                                     StartCoroutine(OnAttackPlay());

@@ -213,7 +213,7 @@ public class GameFireUI : Window
 			gObject.TweenMove(new Vector2((int)rect.position.x, (float)((int)rect.position.y)), 0.5f);
 			contentPane.GetChild("hand").visible = true;
 			contentPane.GetChild("hand").position = button.position;
-			_guideLayer.GetChild("btn_jixu").onClick.Add(delegate ()
+			_guideLayer.GetChild("btn_jixu").onClick.Set(delegate ()
 			{
 				Debug.Log("点击继续2");
 			});
@@ -415,8 +415,8 @@ public class GameFireUI : Window
 				MainUI.isJiLuTime = false;
 			}
 			// The warning shows below 25 percent of max health but above zero: 20 of 100 shows it,
-			// 0 hides it.
-			float num = totalTime / PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000));
+			// 0 hides it. BingSi mode's max is the 99 it starts with.
+			float num = totalTime / ((MainUI.GetInstance().liLian_Model == EnumLiLianModel.BingSiModel) ? 99f : PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)));
 			contentPane.GetChild("die_ui").visible = ((num < 0.25f && num > 0f) ? true : false);
 			Messenger.Broadcast(PlayerEvent.evt_error_time_blood, totalTime);
 		}

@@ -47,11 +47,8 @@ public class GameOverUI : Window
         contentPane.GetChild("btn_get2").asButton.title = LanguageManger.OnLanguageChage(67);
         contentPane.GetChild("btn_get2").onClick.Add(() =>
         {
-            int oldLevel = PlayerPrefs.GetInt(PlayerDataInfo.data_scene_number);
-            oldLevel += 1;
-            PlayerPrefs.SetInt(PlayerDataInfo.data_scene_number, oldLevel);
-            // Rewards are not granted here; they arrive through evt_reward_index_2, which runs
-            // OnAddGold3.
+            // Rewards and the scene counter are not granted here; they arrive through
+            // evt_reward_index_2, which runs OnAddGold3.
             AdsManger.GetInstance().showRewardVideoAd(2);
 
 
@@ -167,11 +164,15 @@ public class GameOverUI : Window
     /// </summary>
     void OnAddGold3()
     {
+        int oldLevel = PlayerPrefs.GetInt(PlayerDataInfo.data_scene_number);
+        oldLevel += 1;
+        PlayerPrefs.SetInt(PlayerDataInfo.data_scene_number, oldLevel);
 
         MainUI.gcom_main_ui.position = new Vector3(0, 0, 0);
         MainUI.isClickGame = true;
-        // Unlike OnAddGold, this elapsed time is not clamped and may be negative.
+        // Clamped as in OnAddGold, for a start time saved in an earlier session.
         float useTime = Time.time - PlayerPrefs.GetFloat(PlayerDataInfo.data_fire_game_time);
+        useTime = useTime > 0 ? useTime : 0;
 
         int level = PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka);
         level += 1;

@@ -7,8 +7,9 @@ public delegate void Callback<T, U>(T arg1, U arg2);
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 
 /// <summary>
-/// Global string-keyed event bus. Listeners stay registered across scene loads; only Cleanup
-/// (from MessengerHelper on destroy/quit) clears them. A broadcast nobody listens to does nothing.
+/// Global string-keyed event bus. Listeners stay registered across scene loads until their owner
+/// removes them or Cleanup (from MessengerHelper on destroy/quit) clears them. A broadcast nobody
+/// listens to does nothing.
 /// </summary>
 public static class Messenger
 {
@@ -27,6 +28,23 @@ public static class Messenger
             throw new Exception("Listener for " + eventType + " has type " + listener.GetType().Name + ", registered listeners have " + d.GetType().Name);
         }
         eventTable[eventType] = Delegate.Combine(d, listener);
+    }
+
+    static void OnListenerRemoving(string eventType, Delegate listener)
+    {
+        Delegate d;
+        if (eventTable.TryGetValue(eventType, out d))
+        {
+            d = Delegate.Remove(d, listener);
+            if (d == null)
+            {
+                eventTable.Remove(eventType);
+            }
+            else
+            {
+                eventTable[eventType] = d;
+            }
+        }
     }
 
     static T OnBroadcasting<T>(string eventType) where T : Delegate
@@ -62,6 +80,16 @@ public static class Messenger
     public static void AddListener<T, U, V>(string eventType, Callback<T, U, V> handler)
     {
         OnListenerAdding(eventType, handler);
+    }
+
+    public static void RemoveListener(string eventType, Callback handler)
+    {
+        OnListenerRemoving(eventType, handler);
+    }
+
+    public static void RemoveListener<T>(string eventType, Callback<T> handler)
+    {
+        OnListenerRemoving(eventType, handler);
     }
 
     public static void Broadcast(string eventType)

@@ -269,4 +269,11 @@ public class PlayerData : MonoBehaviour
             gcom_bar.Dispose();
         }
     }
+
+    void OnDestroy()
+    {
+        // The next battle's hero registers its own handler; this one would keep updating the
+        // disposed bars.
+        Messenger.RemoveListener<float>(PlayerEvent.evt_error_time_blood, OnUpdataBlood);
+    }
 }

@@ -174,6 +174,8 @@ public class PlayerControllerTests
         Battle(4, null);
         Assert.Same(fire, MainUI.gcom_gameFireUI);
         Assert.True(fire.isShowing);
+        // Only this battle's hero follows the health; the heroes gone with earlier battles stopped listening.
+        Assert.Single(Messenger.eventTable[PlayerEvent.evt_error_time_blood].GetInvocationList());
     }
 
     [Fact]
@@ -207,6 +209,11 @@ public class PlayerControllerTests
         Assert.Equal(MaxBlood, PlayerController.atplayerXue);
         Wait(2f);
         Assert.True(PlayerController.atplayerXue < MaxBlood);
+
+        // Stage 1 waits the level table's first row between attacks.
+        DiRenItem first = null;
+        Battle(4, () => first = Enemy(1), guanka: 1);
+        Assert.Equal(InitData.cfg_levelData_list[0].ActTime, first._actTime);
     }
 
     [Fact]
