@@ -168,7 +168,7 @@ public static class MathChange
 
             int _x = str.IndexOf("[");
             int _y = str.IndexOf("]");
-            label = str.Substring(_x, _y + 1);
+            label = str.Substring(_x, _y - _x + 1);
             int x = str.Substring(_x + 1).IndexOf("[") + _x + 1;
             int y = str.Substring(_y + 1).IndexOf("]") + _y + 2;
             exit = str.Substring(x, y-x);

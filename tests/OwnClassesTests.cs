@@ -158,4 +158,27 @@ public class OwnClassesTests
         Assert.Equal(exceptions, Engine.exceptionCount);
         Assert.True(MainUI.gcom_offlineUI == null || !MainUI.gcom_offlineUI.isShowing);
     }
+
+    // welvabex.LyThread: work posted off the main thread runs on a later frame; a posted action that throws is
+    // logged, and the rest of its batch and later posts still run.
+    [Fact]
+    public void PostedWorkRunsOnAFrameAndAThrowingActionLosesNoOtherWork()
+    {
+        LiveGame.LoadMain();
+        welvabex.LyThread.init();
+        var ran = new List<int>();
+        var worker = new System.Threading.Thread(() =>
+        {
+            welvabex.LyThread.post(() => ran.Add(1));
+            welvabex.LyThread.post(() => throw new InvalidOperationException("posted"));
+            welvabex.LyThread.post(() => ran.Add(2));
+        });
+        worker.Start();
+        worker.Join();
+        Assert.Empty(ran);
+        LiveGame.Frames(2);
+        welvabex.LyThread.post(() => ran.Add(3));
+        LiveGame.Frames(2);
+        Assert.Equal(new[] { 1, 2, 3 }, ran);
+    }
 }

@@ -90,9 +90,18 @@ namespace welvabex
                     msgQueue = new List<Action>();
                     queueMutex.ReleaseMutex();
 
+                    // An action that throws is logged, so the rest of the batch and later passes
+                    // still run.
                     foreach (Action action in copy)
                     {
-                        action();
+                        try
+                        {
+                            action();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                 }
             }

@@ -9,6 +9,9 @@ namespace welvabex
     {
         private delegate void RequestAppThreadFunc();
 
+        // The native side keeps this callback, so the delegate passed to it must stay alive.
+        private static readonly RequestAppThreadFunc requestAppThreadFunc = CRequestAppThreadFunc;
+
         [DllImport(LyUtils.WELVABEX_LIB, EntryPoint = "Welvabex_SdkLoader_init")]
         private static extern void Welvabex_SdkLoader_init();
 
@@ -39,7 +42,7 @@ namespace welvabex
         {
             LyThread.init();
 
-            Welvabex_SdkLoader_setRequestAppThreadFunc(CRequestAppThreadFunc);
+            Welvabex_SdkLoader_setRequestAppThreadFunc(requestAppThreadFunc);
 
             Welvabex_SdkLoader_init();
 

@@ -129,6 +129,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine("ERROR: " + message);
+        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
     public static class Handheld
