@@ -55,9 +55,9 @@ public class BossItem : MonoBehaviour
     {
         if (!isDelete)
         {
-            // Exactly zero health still gets through here, but the death branch below fires as
-            // soon as health reaches zero, so later hits are dropped.
-            if (boss_blood < 0)
+            // The death branch below fires as soon as health reaches zero, so later hits,
+            // including those at exactly zero, are dropped.
+            if (boss_blood <= 0)
             {
                 return;
             }

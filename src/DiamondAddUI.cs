@@ -57,9 +57,13 @@ public class DiamondAddUI : Window
     {
         if (PlayerPrefs.GetInt(PlayerDataInfo.data_diamond_add_number) <= 0)
         {
-            // Disables the button when no top-ups are left; it is never re-enabled here, even if
-            // the count is refilled later.
+            // Disables the button when no top-ups are left, and enables it again once the count
+            // is refilled.
             btn_ads.enabled = false;
+        }
+        else
+        {
+            btn_ads.enabled = true;
         }
         txt_tip.text = LanguageManger.OnLanguageChage(110)+ PlayerPrefs.GetInt(PlayerDataInfo.data_diamond_add_number);
 

@@ -88,9 +88,8 @@ public class LiLianUI : Window
     {
         Debug.Log(" 显示提示 ");
         contentPane.GetChild("des").visible = true;
-        // Each press adds another close handler; they all do the same thing, so the extra copies
-        // only hide the panel more than once.
-        contentPane.GetChild("close_des").onClick.Add(() =>
+        // Set, so each press keeps a single close handler.
+        contentPane.GetChild("close_des").onClick.Set(() =>
         {
             contentPane.GetChild("des").visible = false;
         });

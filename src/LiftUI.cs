@@ -9,6 +9,9 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class LiftUI : GComponent
 {
+    // The pending 5-second claim, bound to this gift so a tap or a claim that disposes it cancels it.
+    GTweener delayedClaim;
+
     public override void ConstructFromXML(FairyGUI.Utils.XML cxml)
     {
 
@@ -24,7 +27,7 @@ public class LiftUI : GComponent
         // In "Main" the gift also claims itself after 5 seconds.
         if (SceneManager.GetActiveScene().name == "Main")
         {
-            GTween.DelayedCall(5).OnComplete(() =>
+            delayedClaim = GTween.DelayedCall(5).SetTarget(this).OnComplete(() =>
             {
 
 
@@ -39,23 +42,26 @@ public class LiftUI : GComponent
 
     }
     /// <summary>
-    /// Starts a new 5-second timer on every frame while in "Main", so several pending calls may
-    /// fire after Dispose. Outside "Main" the popup is hidden by a zero scale.
+    /// In "Main" a gift made elsewhere starts its 5-second claim once it is shown. Outside "Main"
+    /// the popup is hidden by a zero scale.
     /// </summary>
     protected override void OnUpdate()
     {
         if (SceneManager.GetActiveScene().name == "Main")
         {
             scale = Vector2.one;
-            GTween.DelayedCall(5).OnComplete(() =>
+            if (delayedClaim == null)
             {
+                delayedClaim = GTween.DelayedCall(5).SetTarget(this).OnComplete(() =>
+                {
 
-                GButton btn_lihe = GetChild("btn_lihe").asButton;
-                string[] _dataArray = btn_lihe.title.Split('#');
-                MainUI.GetInstance().OnLiftToHero(_dataArray[0], _dataArray[1]);
-                Dispose();
+                    GButton btn_lihe = GetChild("btn_lihe").asButton;
+                    string[] _dataArray = btn_lihe.title.Split('#');
+                    MainUI.GetInstance().OnLiftToHero(_dataArray[0], _dataArray[1]);
+                    Dispose();
 
-            });
+                });
+            }
         }
         else
         {

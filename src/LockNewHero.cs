@@ -111,9 +111,10 @@ public class LockNewHero : Window
         model.transform.localScale = Vector3.one * 180;
         _gWarp = new GoWrapper();
         _gWarp.wrapTarget = model;
-        // The wrapper set here is replaced when the second SetNativeObject call below runs; OnHide
-        // still destroys both wrapped objects through the saved fields.
-        graph_model.SetNativeObject(_gWarp);
+        // Both wrappers go in one container on the graph, the fireworks behind the hero; OnHide
+        // destroys both wrapped objects through the saved fields.
+        Container models = new Container();
+        models.AddChild(_gWarp);
 
         // The prefab path depends on the hero id; a missing resource makes Instantiate fail.
         GameObject effect1 = Resources.Load("juese/juese" + showHeroId) as GameObject;
@@ -124,7 +125,8 @@ public class LockNewHero : Window
         gWarp = new GoWrapper();
         gWarp.rotationX = -12f;
         gWarp.wrapTarget = model1;
-        graph_model.SetNativeObject(gWarp);
+        models.AddChild(gWarp);
+        graph_model.SetNativeObject(models);
     }
 
     private void RenderListItemStar(int index, GObject obj)

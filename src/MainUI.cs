@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.Numerics;
 using Vector3 = UnityEngine.Vector3;
 using Vector2 = UnityEngine.Vector2;
@@ -136,15 +137,15 @@ public class MainUI : MonoBehaviour
             gcom_main_ui.MakeFullScreen();
             gcom_main_ui.AddRelation(GRoot.inst, RelationType.Size);
             gcom_main_ui.sortingOrder = 0;
+            // Made once with the view, so a reused view is not moved again.
+            if (MathChange.isIphoneXDevice())
+            {
+                gcom_main_ui.GetChild("right_top").position += new Vector3(0, 96, 0);
+                gcom_main_ui.GetChild("n61").position += new Vector3(0, -96, 0);
+            }
         }
 
         Input.multiTouchEnabled = false;
-
-        if (MathChange.isIphoneXDevice())
-        {
-            gcom_main_ui.GetChild("right_top").position += new Vector3(0, 96, 0);
-            gcom_main_ui.GetChild("n61").position += new Vector3(0, -96, 0);
-        }
 
         // The tutorial overlay exists only while data_gudie_zhandou is below 2. Code that touches
         // _guideLayer relies on the same check.
@@ -182,11 +183,11 @@ public class MainUI : MonoBehaviour
         btn_chengjiu = gcom_main_ui.GetChild("btn_chengjiu").asButton;
         btn_reward = gcom_main_ui.GetChild("btn_reward").asButton;
         btn_dmx = gcom_main_ui.GetChild("btn_dmx").asButton;
-        btn_dmx.onClick.Add(() =>
+        btn_dmx.onClick.Set(() =>
         {
             SceneManager.LoadScene("d_Scene2");
         });
-        gcom_main_ui.GetChild("btn_add").onClick.Add(() =>
+        gcom_main_ui.GetChild("btn_add").onClick.Set(() =>
         {
             if (gcom_diamondUI == null)
             {
@@ -195,7 +196,7 @@ public class MainUI : MonoBehaviour
             gcom_diamondUI.Show();
         });
 
-        gcom_main_ui.GetChild("btn_bossbox").onClick.Add(() =>
+        gcom_main_ui.GetChild("btn_bossbox").onClick.Set(() =>
         {
             if (gcom_boxUI == null)
             {
@@ -204,7 +205,7 @@ public class MainUI : MonoBehaviour
             gcom_boxUI.Show();
         });
 
-        btn_sign.onClick.Add(() =>
+        btn_sign.onClick.Set(() =>
         {
             if (gcom_signUI == null)
             {
@@ -212,7 +213,7 @@ public class MainUI : MonoBehaviour
             }
             gcom_signUI.Show();
         });
-        btn_task.onClick.Add(() =>
+        btn_task.onClick.Set(() =>
         {
             Debug.Log("每日任务");
             if (gcom_todayTaskUI == null)
@@ -221,7 +222,7 @@ public class MainUI : MonoBehaviour
             }
             gcom_todayTaskUI.Show();
         });
-        btn_chengjiu.onClick.Add(() =>
+        btn_chengjiu.onClick.Set(() =>
         {
             Debug.Log("成就");
             if (gcom_chengJiuUI == null)
@@ -230,22 +231,22 @@ public class MainUI : MonoBehaviour
             }
             gcom_chengJiuUI.Show();
         });
-        btn_lilian.onClick.Add(() =>
+        btn_lilian.onClick.Set(() =>
         {
             OnLiLianEnter();
         });
         btn_hero1 = gcom_main_ui.GetChild("btn_hero1").asButton;
         btn_hero2 = gcom_main_ui.GetChild("btn_hero2").asButton;
         btn_hero3 = gcom_main_ui.GetChild("btn_hero3").asButton;
-        btn_hero1.onClick.Add(() =>
+        btn_hero1.onClick.Set(() =>
         {
             OnMainBossSelect(1);
         });
-        btn_hero2.onClick.Add(() =>
+        btn_hero2.onClick.Set(() =>
         {
             OnMainBossSelect(2);
         });
-        btn_hero3.onClick.Add(() =>
+        btn_hero3.onClick.Set(() =>
         {
             OnMainBossSelect(3);
         });
@@ -263,7 +264,7 @@ public class MainUI : MonoBehaviour
         heroIcon = gcom_main_ui.GetChild("heroIcon").asLoader;
         t_jinbi = gcom_main_ui.GetTransition("t_jinbi");
         t_set = gcom_main_ui.GetTransition("t_set");
-        btn_open.onClick.Add(() =>
+        btn_open.onClick.Set(() =>
         {
             if (!isT_set)
             {
@@ -280,7 +281,7 @@ public class MainUI : MonoBehaviour
                 });
             }
         });
-        btn_reward.onClick.Add(() =>
+        btn_reward.onClick.Set(() =>
         {
             if (gcom_rewardUI == null)
             {
@@ -297,7 +298,7 @@ public class MainUI : MonoBehaviour
         txt_player_level = gcom_main_ui.GetChild("txt_player_level").asTextField;
         bar_player = gcom_main_ui.GetChild("bar_player").asProgress;
 
-        btn_set.onClick.Add(() =>
+        btn_set.onClick.Set(() =>
         {
             if (gcom_setUI == null)
             {
@@ -305,7 +306,7 @@ public class MainUI : MonoBehaviour
             }
             gcom_setUI.Show();
         });
-        btn_select.onClick.Add(() =>
+        btn_select.onClick.Set(() =>
         {
             if (gcom_selectHeroUI == null)
             {
@@ -313,7 +314,7 @@ public class MainUI : MonoBehaviour
             }
             gcom_selectHeroUI.Show();
         });
-        btn_speed.onClick.Add(() =>
+        btn_speed.onClick.Set(() =>
         {
             if (gcom_addSpeedUI == null)
             {
@@ -321,7 +322,7 @@ public class MainUI : MonoBehaviour
             }
             gcom_addSpeedUI.Show();
         });
-        btn_shop.onClick.Add(() =>
+        btn_shop.onClick.Set(() =>
         {
             if (gcom_shopUI == null)
             {
@@ -334,8 +335,8 @@ public class MainUI : MonoBehaviour
         graph_hero2 = gcom_main_ui.GetChild("pos_hero2").asGraph;
         graph_hero3 = gcom_main_ui.GetChild("pos_hero3").asGraph;
         isClickGame = true;
-        // Set replaces any earlier handler. isClickGame stops a second tap from starting the
-        // battle twice.
+        // Set replaces any earlier handler: the view outlives this behaviour, and Start runs again
+        // on each return to Main. isClickGame stops a second tap from starting the battle twice.
         btn_game.onClick.Set(() =>
         {
             if (isClickGame)
@@ -346,12 +347,12 @@ public class MainUI : MonoBehaviour
 
         });
 
-        btn_buy.onClick.Add(() =>
+        btn_buy.onClick.Set(() =>
         {
             OnBuyHero();
             OnGuideLayerIndex(2);
         });
-        btn_maxlift.onClick.Add(OnMaxLiftBox);
+        btn_maxlift.onClick.Set(OnMaxLiftBox);
 
         merge_anim = gcom_main_ui.GetChild("merge_anim").asCom;
         vir_merge_list = gcom_main_ui.GetChild("merge_list").asList;
@@ -399,6 +400,15 @@ public class MainUI : MonoBehaviour
         OnCheckOfflineOpen();
         OnSetRedPoint();
         OnLight(false);
+    }
+
+    // The main view and the messenger outlive this behaviour: its listeners go with it.
+    void OnDestroy()
+    {
+        Messenger.RemoveListener(PlayerEvent.evt_merge_shouyi_ani, OnGoldNumberAni);
+        Messenger.RemoveListener<int>(PlayerEvent.evt_model_show, OnGetHeroModel);
+        Messenger.RemoveListener(PlayerEvent.evt_merge_diamond, OnDiamondNumber);
+        Messenger.RemoveListener<int>(PlayerEvent.evt_audio_state, OnMusicState);
     }
 
     public void OnChangeEnumLiLianModel()
@@ -772,7 +782,7 @@ public class MainUI : MonoBehaviour
         // Drag state is shared in fields: my_* is the dragged cell and you_* is the drop target.
         // pos_state is reset to -1 and then set by the drop handler to tell dragEnd what to do
         // with the source cell.
-        gbtn.onDragStart.Add((context) =>
+        gbtn.onDragStart.Set((context) =>
         {
             isAutoMaxLiftDrag = true;
             my_btnName = gbtn.name;
@@ -797,10 +807,11 @@ public class MainUI : MonoBehaviour
             gbtn.GetChild("icon").alpha = 0.4f;
         });
         // This handler is added to the one shared agent for every cell. The name check makes sure
-        // only the cell that started the drag reacts.
+        // only the cell that started the drag reacts, and a MainUI destroyed by a scene load no
+        // longer reacts.
         DragDropManager.inst.dragAgent.onDragEnd.Add((context) =>
         {
-            if (my_btnName == gbtn.name)
+            if (this != null && my_btnName == gbtn.name)
             {
                 gbtn.GetChild("icon").alpha = 1;
                 // States 0 (moved to an empty cell), 2 (merged) and 4 (recycled) clear the source
@@ -874,7 +885,7 @@ public class MainUI : MonoBehaviour
     }
     void OnSetBtn(GButton gbtn)
     {
-        gbtn.onDrop.Add((context) =>
+        gbtn.onDrop.Set((context) =>
         {
             you_btnName = gbtn.name;
             string[] merge_type = PlayerPrefs.GetString(PlayerDataInfo.data_merge_type + gbtn.name).Split('#');
@@ -1080,7 +1091,7 @@ public class MainUI : MonoBehaviour
         // Config tables are keyed by 1000 + level.
         heroId += 1000;
         string[] a = Regex.Split(InitData.cfg_heroBase_list[heroId].BeiLv2, ",");
-        float value = float.Parse(a[1]);
+        float value = float.Parse(a[1], CultureInfo.InvariantCulture);
         int _num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroId);
         int _num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroId);
         // The recycle refund is one tenth of what the next purchase of this level would cost. It
@@ -1161,7 +1172,7 @@ public class MainUI : MonoBehaviour
         int maxHero = PlayerPrefs.GetInt(PlayerDataInfo.data_player_level);
         string[] a = Regex.Split(InitData.cfg_heroBase_list[autoheroId].BeiLv2, ",");
         int b = int.Parse(a[0]);
-        float value = float.Parse(a[1]);
+        float value = float.Parse(a[1], CultureInfo.InvariantCulture);
         // Price = base Gold grown by the BeiLv2 factor once per num2 purchase, then by BeiLv once
         // per num1 purchase. Both counts start at 0, so a first purchase costs exactly Gold.
         BigInteger jinbi = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[autoheroId].Gold), value, num2), InitData.cfg_heroBase_list[autoheroId].BeiLv, num1);
@@ -1211,7 +1222,7 @@ public class MainUI : MonoBehaviour
             if (i == 1 || (maxOpenHero - PlayerDataInfo.Count_shop_jinbi_lock_level + 1) >= i)
             {
                 string[] a = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
-                float value = float.Parse(a[1]);
+                float value = float.Parse(a[1], CultureInfo.InvariantCulture);
                 int num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
                 int num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
                 BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, num2), InitData.cfg_heroBase_list[heroid].BeiLv, num1);
@@ -1241,7 +1252,7 @@ public class MainUI : MonoBehaviour
                 if (i == 1 || (maxOpenHero - PlayerDataInfo.Count_shop_jinbi_lock_level + 1) >= i)
                 {
                     string[] a = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
-                    float value = float.Parse(a[1]);
+                    float value = float.Parse(a[1], CultureInfo.InvariantCulture);
                     int num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
                     int num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
                     BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, num2), InitData.cfg_heroBase_list[heroid].BeiLv, num1);
@@ -1764,9 +1775,9 @@ public class MainUI : MonoBehaviour
             }
         }
         PlayerPrefs.SetString(PlayerDataInfo.data_shouyi_money, money + string.Empty);
-        // Income per second is the sum of Income over the occupied cells. While any multiplier is
-        // active it is multiplied by COUNT_DIAMOND_BEISHU, not by COUNT_DATA_BEILV.
-        int jiabei = PlayerDataInfo.COUNT_DATA_BEILV > 1 ? PlayerDataInfo.COUNT_DIAMOND_BEISHU : 1;
+        // Income per second is the sum of Income over the occupied cells. The x10 boost (rate 4)
+        // multiplies it by 10, the other boost by COUNT_DIAMOND_BEISHU, not by COUNT_DATA_BEILV.
+        int jiabei = PlayerDataInfo.COUNT_DATA_BEILV > 2 ? 10 : PlayerDataInfo.COUNT_DATA_BEILV > 1 ? PlayerDataInfo.COUNT_DIAMOND_BEISHU : 1;
         PlayerPrefs.SetInt(PlayerDataInfo.data_add_speed_beishu, jiabei);
         txt_shouyi.text = MathChange.OnChangeGlodNumber((money * jiabei) + string.Empty) + "/" + LanguageManger.OnLanguageChage(103);
     }
@@ -1819,6 +1830,7 @@ public class MainUI : MonoBehaviour
         BossSkill gcom_tip = (BossSkill)UIPackage.CreateObject("JumpRun", "BossSkill");
         var tip = Instantiate(Resources.Load("Audios/jiguangfashe_clip", typeof(AudioSource))) as AudioSource;
         tip.Play();
+        Destroy(tip.gameObject, 3);
         gcom_tip.ShowMessage(InitData.cfg_heroBase_list[heroId + 1000].EffectName);
         gcom_tip.sortingOrder = 1;
         gcom_tip.position = pos + new Vector3(-20, 100);
@@ -2304,7 +2316,7 @@ public class MainUI : MonoBehaviour
         OnLiLianSuo();
         // The locale text contains a literal "1", which is replaced with the stage number.
         txt_level.text = LanguageManger.OnLanguageChage(8).Replace("1", PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
-        int jiabei = PlayerDataInfo.COUNT_DATA_BEILV > 1 ? PlayerDataInfo.COUNT_DIAMOND_BEISHU : 1;
+        int jiabei = PlayerDataInfo.COUNT_DATA_BEILV > 2 ? 10 : PlayerDataInfo.COUNT_DATA_BEILV > 1 ? PlayerDataInfo.COUNT_DIAMOND_BEISHU : 1;
         // Battle earnings are income per second times the multiplier times the whole seconds
         // played. Negative values are clamped to 0.
         BigInteger yijiData = BigInteger.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_shouyi_money)) * jiabei * ((int)useTime);

@@ -260,7 +260,7 @@ public class RewardUI : FairyGUI.Window
             double shou10 = double.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_shouyi_jiabei_10)) - TimeManger.GetTimeStamp();
             shou10 = shou10 > 0 ? shou10 : 0;
 
-            double all10shou = shou10 + shou + TimeManger.GetLiftTimes(60);
+            double all10shou = shou10 + TimeManger.GetLiftTimes(60);
             PlayerPrefs.SetString(PlayerDataInfo.data_shouyi_jiabei_10, all10shou.ToString());
             PlayerDataInfo.COUNT_DATA_BEILV = 4;
 
@@ -298,13 +298,13 @@ public class RewardUI : FairyGUI.Window
     {
         double cha = double.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_reward_time)) -TimeManger.GetTimeStamp();
         // These refills follow time elapsed past the refill timestamp. Past about 84780 s, the
-        // count refills to 3. At 16 h or more it gains 2, and at 8 h or more it gains 1, always
-        // capped at 3.
+        // count refills to 3. At 8 h or more it gains 2, and once the timestamp has passed it
+        // gains 1, always capped at 3.
         if (cha< -84779.99725341797)
         {
             PlayerPrefs.SetInt(PlayerDataInfo.data_reward_number, 3);
         }
-        else if (cha <= -57600)
+        else if (cha <= -28800)
         {
             int number = PlayerPrefs.GetInt(PlayerDataInfo.data_reward_number);
             if (number < PlayerDataInfo.Count_reward_total_number)
@@ -317,7 +317,7 @@ public class RewardUI : FairyGUI.Window
                 PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, cha.ToString());
             }
         }
-        else if (cha <= -28800 )
+        else if (cha <= 0)
         {
             int number = PlayerPrefs.GetInt(PlayerDataInfo.data_reward_number);
             if (number < PlayerDataInfo.Count_reward_total_number)

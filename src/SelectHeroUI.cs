@@ -117,10 +117,11 @@ public class SelectHeroUI :Window{
 			PlayerPrefs.SetInt (PlayerDataInfo.data_role_select_time_ + hero, sumhero);
 			Messenger.Broadcast<int> (PlayerEvent.evt_model_show, 1);
 			Hide ();
+			return;
 		} 
 
-		// The sign-in trial hero is stored as "heroId#time" and can be selected even when it is
-		// above the unlocked maximum.
+		// The sign-in trial hero is stored as "heroId#time" and can be selected when it is above
+		// the unlocked maximum.
 		string[] seedRole =PlayerPrefs.GetString(PlayerDataInfo.data_sign_seed_heroId).Split('#');
 
 		if (heroId == int.Parse(seedRole[0])) {

@@ -39,8 +39,9 @@ public class SevenDayUI :Window{
 
 	}
 	protected override void OnUpdate(){
-		// This runs every frame, so the ad button follows whether a rewarded video is loaded.
-		contentPane.GetChild ("btn_ads").visible = AdsManger.GetInstance().loadRewardVideoAd();
+		// This runs every frame, so the ad button follows whether a rewarded video is loaded, while
+		// today is unclaimed (btn_get shown).
+		contentPane.GetChild ("btn_ads").visible = btn_get.visible && AdsManger.GetInstance().loadRewardVideoAd();
 	}
 
 	protected override void OnShown(){

@@ -1,6 +1,7 @@
 using UnityEngine;
 using FairyGUI;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.Numerics;
 using Vector3 = UnityEngine.Vector3;
 
@@ -93,7 +94,7 @@ public class ShopUI : Window
             // multiplier to the second.
             string[] b_lv = Regex.Split(InitData.cfg_heroBase_list[heroId].BeiLv2, ",");
             int beiLv2level = int.Parse(b_lv[0]);
-            float ratioBeiLv2 = float.Parse(b_lv[1]);
+            float ratioBeiLv2 = float.Parse(b_lv[1], CultureInfo.InvariantCulture);
             // Price = base Gold scaled by ratioBeiLv2 once per second-stage purchase, then by
             // BeiLv once per first-stage purchase.
             BigInteger goldNumber = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroId].Gold), ratioBeiLv2, i_beilv2), InitData.cfg_heroBase_list[heroId].BeiLv, i_beilv);

@@ -96,13 +96,14 @@ public class SignNewHeroUI : Window
         // Always five star slots; RenderListItemStar lights the first starNumber of them.
         vir_star.numItems = 5;
 
-        // Both wrappers target the same graph; the effect is set first, then the model.
+        // Both wrappers go in one container on the graph: the effect behind, then the model.
         GameObject obj_litihua = Resources.Load("Effects/lihua") as GameObject;
         GameObject litihua = GameObject.Instantiate(obj_litihua);
         litihua.transform.localScale = Vector3.one * 180;
         _gWarp = new GoWrapper();
         _gWarp.wrapTarget = litihua;
-        graph_model.SetNativeObject(_gWarp);
+        Container models = new Container();
+        models.AddChild(_gWarp);
 
         GameObject obj_model = Resources.Load("juese/juese" + signHeroId) as GameObject;
 
@@ -114,7 +115,8 @@ public class SignNewHeroUI : Window
         gWarp.rotationX = -12;
 
         gWarp.wrapTarget = model;
-        graph_model.SetNativeObject(gWarp);
+        models.AddChild(gWarp);
+        graph_model.SetNativeObject(models);
 
 
     }

@@ -167,7 +167,7 @@ internal static class UiDriver
     static string Describe(GObject obj, string label)
     {
         if (obj is GTextField tf && !(obj is GTextInput) && tf.text.Length == 0 || obj is GLoader ld && string.IsNullOrEmpty(ld.url)
-            || obj is GGraph gr && !(gr.displayObject is GoWrapper gw && gw.wrapTarget != null))
+            || obj is GGraph gr && !(gr.displayObject is GoWrapper gw && gw.wrapTarget != null || gr.displayObject is Container))
             return label;
         var s = new StringBuilder();
         void Add(string part)
@@ -193,13 +193,16 @@ internal static class UiDriver
             case GProgressBar p: Add("[progress " + Num(p.value) + "/" + Num(p.max) + "]"); break;
             case GList l: Add("[list " + l.numItems + "]"); break;
             case GLoader l: Add("-> " + Short(l.url)); break;
-            case GGraph g: Add("[model " + ((GoWrapper)g.displayObject).wrapTarget.name + "]"); break;
+            case GGraph g: Add("[model " + Models(g.displayObject) + "]"); break;
         }
         var ctrl = (win?.contentPane ?? obj as GComponent)?._controllers;
         if (ctrl != null) foreach (var c in ctrl) Add(c.name + "=" + c.selectedIndex);
         if (!obj.enabled) Add("(disabled)");
         return s.Length > 0 ? s.ToString() : null;
     }
+
+    // What a graph shows: its wrapper's model, or a container's models back to front.
+    static string Models(DisplayObject d) => d is Container c ? string.Join(" + ", c.children.Select(Models)) : ((GoWrapper)d).wrapTarget.name;
 
     static string Num(double v) => v.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 

@@ -27,6 +27,15 @@ public class BoardTests
         o = run.Play("wait 91", "click MainUI/btn_maxlift", "click MaxLiftUI/btn_ads", "wait 1.5", "screen");
         Assert.Equal(4, Count(o, "#4\""));
         Assert.Equal("0#4", run.Str(PlayerDataInfo.data_max_lift_hero_id));
+
+        // A box opened by a tap claims nothing more: a new box in its cell, once the hero is recycled, waits its own
+        // 5 s instead of opening when the first box's would have.
+        run = Shown.Saved(p => { });
+        o = run.Play("wait 0.5", "key L", "wait 0.2", "click LiftUI/btn_lihe", "wait 0.2", "drag MainUI/merge_list/0 MainUI/btn_delete",
+            "wait 0.2", "key L", "wait 4.4", "screen", "wait 1", "screen");
+        Assert.Contains("#0 btnName1 <MergeBtn> [button]\n", BeforeLast(o));
+        Assert.Contains("btn_lihe [button] \"btnName1#2\"", Shown.Block(BeforeLast(o), "LiftUI"));
+        Assert.Contains("#0 btnName1 <MergeBtn> [button] \"2\" icon=2", Last(o));
     }
 
     // B17: after four free drops a day they come every 20 s, a new weekday starts the count again, and a box

@@ -135,6 +135,16 @@ public class MainScreenTests
         string screen = run.Play("wait 3.5", "screen");
         Assert.Equal("txt_jinbi \"80\"", Gold(screen));
         Assert.Contains("txt_jiabei \"x500%\"", screen);
+
+        // The x10 boost (rate 4) earns the 1000% its label shows: income x10.
+        run = Saved(j =>
+        {
+            Board(j, (6, 1));
+            j[PlayerDataInfo.data_shouyi_jiabei_10] = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600).ToString();
+        });
+        screen = run.Play("wait 0.5", "screen");
+        Assert.Contains("txt_jiabei \"x1000%\"", screen);
+        Assert.Contains("txt_shouyi \"40/秒\"", screen);
     }
 
     // B5: reaching the level's experience raises the player level and opens PlayerUpUI; its claim adds the level's gems.

@@ -54,6 +54,11 @@ public class MenuTests
         Assert.Equal(1, run.Int(PlayerDataInfo.data_store_role_time_ + 1004));
         Assert.Equal("4", run.Str(PlayerDataInfo.data_merge_level + "btnName2"));
         Assert.Equal(1, run.Int(PlayerDataInfo.data_merge_money_type_ + "btnName2"));
+
+        // Past the BeiLv2 level the price grows by the table's "1.05" on a device whose decimal separator is a comma too.
+        run.Edit(p => p[PlayerDataInfo.data_hero_click_Number2 + 1003] = 2);
+        shop = Shown.Block(run.Play(i => i.Environment["LC_ALL"] = "vi_VN.UTF-8", "wait 1", "click MainUI/btn_shop", "wait 0.5", "screen"), "ShopUI");
+        Assert.Contains("btn_jinbi [button] \"730\"", shop);
     }
 
     // B8: no gold or gems: a tip and nothing spent (a gem attempt is still counted); a full board takes no gold.
@@ -211,8 +216,8 @@ public class MenuTests
         }
     }
 
-    // B12: day 1 pays 10 gems once; the same day neither button pays again. The next day the ad doubles day 2
-    // (20 gems) and its trial hero is offered and taken into use.
+    // B12: day 1 pays 10 gems once; the same day the claim doesn't pay again and the ad button is gone. The next
+    // day the ad doubles day 2 (20 gems) and its trial hero is offered, shown over the fireworks, and taken into use.
     [Fact]
     public void SignInPaysOnceADayAndTheAdDoublesAndGivesTheTrialHero()
     {
@@ -222,12 +227,16 @@ public class MenuTests
         string sign = Shown.Block(o, "SevenDayUI");
         Assert.Contains("txt_ok \"已签到\"", sign);
         Assert.Contains("buy_ok", sign.Substring(0, sign.IndexOf("btn_day2")));
+        Assert.DoesNotContain("btn_ads", sign);
+        Assert.Contains("can't tap SevenDayUI/btn_ads: 'btn_ads' is not shown", o);
         Assert.Equal(10, run.Int(PlayerDataInfo.data_player_total_diamond));
         Assert.Equal("1#2", run.Str(PlayerDataInfo.data_sign_day_times));
 
         run.Edit(p => p[PlayerDataInfo.data_sign_time] = (long.Parse((string)p[PlayerDataInfo.data_sign_time]) - 86400).ToString());
         o = run.Play("wait 1", "click MainUI/btn_sign", "click SevenDayUI/btn_ads", "wait 0.5", "screen", "click SignNewHeroUI/btn_use", "wait 0.2", "screen");
-        Assert.Contains("txt_hero_name \"黄鹂\"", Shown.Block(o.Substring(0, o.LastIndexOf("scene Main")), "SignNewHeroUI"));
+        string offer = Shown.Block(o.Substring(0, o.LastIndexOf("scene Main")), "SignNewHeroUI");
+        Assert.Contains("txt_hero_name \"黄鹂\"", offer);
+        Assert.Contains("model [model lihua(Clone) + juese5(Clone)]", offer);
         Assert.Equal("  heroIcon -> 5", GameRun.Line(o.Substring(o.LastIndexOf("scene Main")), "heroIcon"));
         Assert.Equal(30, run.Int(PlayerDataInfo.data_player_total_diamond));
         Assert.StartsWith("5#", run.Str(PlayerDataInfo.data_sign_seed_heroId));

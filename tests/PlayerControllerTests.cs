@@ -365,6 +365,34 @@ public class PlayerControllerTests
         Assert.InRange(float.Parse(post.Groups[1].Value), ran - 2 * Engine.frameStep, ran + Engine.frameStep);
     }
 
+    // Back on the board after a won challenge (Start runs again on the kept main view): a tap buys one hero, and a
+    // drag merges two once, the MainUI the battle's scene load destroyed taking no part.
+    [Fact]
+    public void AfterAWonChallengeATapBuysOneHeroAndADragMergesOnce()
+    {
+        Battle(2, null);
+        Tap("btn_jump");
+        Frames(1);
+        Assert.True(UiDriver.Tap(UiDriver.Find("GameOverUI/btn_get")));
+        Frames(10);
+        MainUI.GetInstance().OnGoldAdd("100000000");
+        var list = MainUI.gcom_main_ui.GetChild("merge_list").asList;
+        var empty = new List<GButton>();
+        for (int i = 0; i < 12; i++) if (list.GetChildAt(i).icon == null) empty.Add(list.GetChildAt(i).asButton);
+        int exceptions = Engine.exceptionCount;
+        Assert.True(UiDriver.Tap(UiDriver.Find("MainUI/btn_buy")));
+        Assert.NotNull(empty[0].icon);
+        Assert.Null(empty[1].icon);
+        Assert.True(UiDriver.Tap(UiDriver.Find("MainUI/btn_buy")));
+        Assert.Null(empty[2].icon);
+        int level = int.Parse(empty[0].title);
+        Assert.True(UiDriver.Drag(empty[0], empty[1]));
+        Frames(30);
+        Assert.Null(empty[0].icon);
+        Assert.Equal((level + 1).ToString(), empty[1].title);
+        Assert.Equal(exceptions, Engine.exceptionCount);
+    }
+
     [Fact]
     public void DeathInTheFirstHalfFailsAndInTheSecondOffersARevive()
     {

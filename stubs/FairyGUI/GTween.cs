@@ -98,7 +98,7 @@ namespace FairyGUI
             return this;
         }
 
-        internal GTweener SetTarget(object target)
+        public GTweener SetTarget(object target)
         {
             _target = target;
             return this;

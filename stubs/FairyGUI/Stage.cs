@@ -1,5 +1,7 @@
-// Stand-in for FairyGUI (UI library): Stage and its frame driver, StageCamera, DisplayObject, GoWrapper, DragDropManager.
+// Stand-in for FairyGUI (UI library): Stage and its frame driver, StageCamera, DisplayObject, GoWrapper, Container,
+// DragDropManager.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace FairyGUI
@@ -71,6 +73,25 @@ namespace FairyGUI
             if (isDisposed) return;
             if (_wrapTarget != null) UnityEngine.Object.Destroy(_wrapTarget);
             _wrapTarget = null;
+            base.Dispose();
+        }
+    }
+
+    // Holds other display objects under its GameObject, in the order added (later ones in front).
+    public class Container : DisplayObject
+    {
+        internal readonly List<DisplayObject> children = new List<DisplayObject>();
+
+        public void AddChild(DisplayObject child)
+        {
+            children.Add(child);
+            child.gameObject.transform.SetParent(gameObject.transform, false);
+        }
+
+        public override void Dispose()
+        {
+            if (isDisposed) return;
+            foreach (var child in children) child.Dispose();
             base.Dispose();
         }
     }
