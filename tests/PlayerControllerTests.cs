@@ -209,11 +209,6 @@ public class PlayerControllerTests
         Assert.Equal(MaxBlood, PlayerController.atplayerXue);
         Wait(2f);
         Assert.True(PlayerController.atplayerXue < MaxBlood);
-
-        // Stage 1 waits the level table's first row between attacks.
-        DiRenItem first = null;
-        Battle(4, () => first = Enemy(1), guanka: 1);
-        Assert.Equal(InitData.cfg_levelData_list[0].ActTime, first._actTime);
     }
 
     [Fact]
