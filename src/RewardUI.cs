@@ -254,8 +254,6 @@ public class RewardUI : FairyGUI.Window
         }
         else if (reward_id == 3)
         {
-            double shou = double.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_shouyi_jiaben)) - TimeManger.GetTimeStamp();
-            shou = shou > 0 ? shou : 0;
             // Reward 3 extends both the 10x window and the 2x window, and sets the live rate to 4.
             double shou10 = double.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_shouyi_jiabei_10)) - TimeManger.GetTimeStamp();
             shou10 = shou10 > 0 ? shou10 : 0;
