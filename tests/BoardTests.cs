@@ -78,6 +78,13 @@ public class BoardTests
         Assert.Equal(2, run.Int(PlayerDataInfo.data_main_boss_level));
     }
 
+    // B18 rule: a bubble line's colour tag is cut off from where it starts and wraps the whole line.
+    [Fact]
+    public void BossBubbleKeepsAColourTagThatStartsMidLine()
+    {
+        Assert.Equal("[color=#FF4040]Ha x[/color]", MathChange.OnChangeString("Ha [color=#FF4040]x[/color]"));
+    }
+
     // B18: when every slot hero is dead the fight goes back to the stage's first boss and the heroes heal.
     [Fact]
     public void AllSlotHeroesDeadSendsTheFightBackToTheFirstBoss()
