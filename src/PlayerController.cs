@@ -360,7 +360,7 @@ public class PlayerController : MonoBehaviour
             OnAddTime(PlayerDataInfo.data_fanying_time_str, MainUI.fanying_time);
             OnAddTime(PlayerDataInfo.data_danju_fanying_time, MainUI.fanying_time);
         }
-        // An empty string closes BuffUI, which reads the letter after the input.
+        // An empty string closes BuffUI.
         Messenger.Broadcast<string, bool, int>(PlayerEvent.evt_buff_open, string.Empty, false, 0);
         if (buff == null)
         {
