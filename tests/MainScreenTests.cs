@@ -123,7 +123,8 @@ public class MainScreenTests
         Assert.Equal("txt_jinbi \"20\"", Gold(screens[2]));
     }
 
-    // B4 rule: while a speed-up runs (x2 rate) the countdown runs twice as fast and a payout is Income x10 x2.
+    // B4 rule: while a speed-up runs (x2 rate) the countdown runs twice as fast and a payout is Income x10 x2,
+    // which its popup shows.
     [Fact]
     public void BoostedHeroesPayFasterAndMore()
     {
@@ -132,7 +133,9 @@ public class MainScreenTests
             Board(j, (6, 1));
             j[PlayerDataInfo.data_shouyi_jiaben] = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600).ToString();
         });
-        string screen = run.Play("wait 3.5", "screen");
+        string[] screens = run.Play("wait 2.8", "screen", "wait 0.7", "screen").Split("scene Main");
+        Assert.Contains("txt_shouyi \"+80\"", screens[1]);
+        string screen = screens[2];
         Assert.Equal("txt_jinbi \"80\"", Gold(screen));
         Assert.Contains("txt_jiabei \"x500%\"", screen);
 
