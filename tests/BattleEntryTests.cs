@@ -1,4 +1,4 @@
-// The battle entries (C1 challenge, C2 training, C3 adventure) through the start; battle scenes are level art and
+// The battle entries (challenge, training, adventure) through the start; battle scenes are level art and
 // load empty, so a run ends at the scene load.
 using System;
 using System.IO;
@@ -8,7 +8,7 @@ using Xunit;
 
 public class BattleEntryTests
 {
-    // C1: stage 1 enters the tutorial; a later stage shows the banner, opens the level for Umeng, counts the entry
+    // Stage 1 enters the tutorial; a later stage shows the banner, opens the level for Umeng, counts the entry
     // and loads the newly unlocked scene; the main UI leaves the screen.
     [Fact]
     public void ChallengeEntersTheTutorialAtStageOneAndLaterTheStagesScene()
@@ -53,7 +53,7 @@ public class BattleEntryTests
         JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/DataConfigs/LiLianModel.json")))
             ["LiLianModel"].First(m => (int)m[field] == value);
 
-    // C2: locked (with a tip) until stage 20 is passed; then LiLianUI shows the mode in the fixed order, its ad
+    // Locked (with a tip) until stage 20 is passed; then LiLianUI shows the mode in the fixed order, its ad
     // rerolls it, and btn_enter loads one of the unlocked scenes.
     [Fact]
     public void TrainingOpensAfterStageTwentyShowsItsModeRerollsItByAdAndEntersAnUnlockedScene()
@@ -76,7 +76,7 @@ public class BattleEntryTests
         Assert.DoesNotContain("LiLianUI", screens[2]);
     }
 
-    // C3: the adventure prototype's scene.
+    // The adventure prototype's scene.
     [Fact]
     public void AdventureLoadsItsScene()
     {

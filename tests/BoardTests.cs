@@ -1,4 +1,4 @@
-// The board's and main boss's jobs (B17–B21), played through the start.
+// The board's and main boss's jobs, played through the start.
 using System;
 using Xunit;
 
@@ -8,7 +8,7 @@ public class BoardTests
     static string BeforeLast(string o) => o.Substring(0, o.LastIndexOf("scene Main"));
     static int Count(string text, string part) => text.Split(part).Length - 1;
 
-    // B17: from player level 8 a free box drops (level best−9, at least 1), key L drops a level-2 box, a tap
+    // From player level 8 a free box drops (level best−9, at least 1), key L drops a level-2 box, a tap
     // opens a box into its cell; at level 5 the 90 s gift button's ad drops 4 boxes of level best−8.
     [Fact]
     public void GiftBoxesDropAndOpenIntoHeroes()
@@ -38,7 +38,7 @@ public class BoardTests
         Assert.Contains("#0 btnName1 <MergeBtn> [button] \"2\" icon=2", Last(o));
     }
 
-    // B17: after four free drops a day they come every 20 s, a new weekday starts the count again, and a box
+    // After four free drops a day they come every 20 s, a new weekday starts the count again, and a box
     // still closed at quit comes back over its cell at the next start.
     [Fact]
     public void FreeDropsSlowAfterFourADayAndAClosedBoxSurvivesARestart()
@@ -62,7 +62,7 @@ public class BoardTests
         Assert.Contains("btn_lihe [button] \"btnName2#1\"", Shown.Block(o, "LiftUI"));
     }
 
-    // B18: every 3 s the slot hero hits the boss (100), which pays 8 gold a hit and strikes back (15);
+    // Every 3 s the slot hero hits the boss (100), which pays 8 gold a hit and strikes back (15);
     // the killed boss 1-1 (600) gives way to 1-2.
     [Fact]
     public void MainBossIsHitEveryThreeSecondsUntilTheNextBossComes()
@@ -78,14 +78,14 @@ public class BoardTests
         Assert.Equal(2, run.Int(PlayerDataInfo.data_main_boss_level));
     }
 
-    // B18 rule: a bubble line's colour tag is cut off from where it starts and wraps the whole line.
+    // A bubble line's colour tag is cut off from where it starts and wraps the whole line.
     [Fact]
     public void BossBubbleKeepsAColourTagThatStartsMidLine()
     {
         Assert.Equal("[color=#FF4040]Ha x[/color]", MathChange.OnChangeString("Ha [color=#FF4040]x[/color]"));
     }
 
-    // B18: when every slot hero is dead the fight goes back to the stage's first boss and the heroes heal.
+    // When every slot hero is dead the fight goes back to the stage's first boss and the heroes heal.
     [Fact]
     public void AllSlotHeroesDeadSendsTheFightBackToTheFirstBoss()
     {
@@ -103,7 +103,7 @@ public class BoardTests
         Assert.Equal("2#1#1000", run.Str(PlayerDataInfo.data_main_info_hero + 2));
     }
 
-    // B19: a tapped slot opens MainHeroUI, where hero 3 is put to use; a level already in a slot can't be
+    // A tapped slot opens MainHeroUI, where hero 3 is put to use; a level already in a slot can't be
     // dropped into another.
     [Fact]
     public void FightSlotsTakeAHeroFromTheListAndRefuseOneAlreadyFighting()
@@ -122,7 +122,7 @@ public class BoardTests
         Assert.Equal("3#0#0", run.Str(PlayerDataInfo.data_main_info_hero + 3));
     }
 
-    // B19: a dead slot can't be opened; a level dropped on a wounded slot keeps its share of health.
+    // A dead slot can't be opened; a level dropped on a wounded slot keeps its share of health.
     [Fact]
     public void DeadSlotsStayShutAndADroppedHeroKeepsTheHealthShare()
     {
@@ -139,7 +139,7 @@ public class BoardTests
         Assert.Equal("2#2#640", run.Str(PlayerDataInfo.data_main_info_hero + 2));
     }
 
-    // B20: the chapter boss (1-10) leaves a chest; its claim pays RewardNumber2 (12) gems and brings boss 2-1.
+    // The chapter boss (1-10) leaves a chest; its claim pays RewardNumber2 (12) gems and brings boss 2-1.
     [Fact]
     public void ChapterBossChestPaysGemsAndBringsTheNextStage()
     {
@@ -158,7 +158,7 @@ public class BoardTests
         Assert.Equal(11, run.Int(PlayerDataInfo.data_main_boss_level));
     }
 
-    // B20: a chest left at quit is there at the next start; its ad claim pays three times.
+    // A chest left at quit is there at the next start; its ad claim pays three times.
     [Fact]
     public void AChestLeftAtQuitWaitsAndItsAdTriples()
     {
@@ -176,7 +176,7 @@ public class BoardTests
         Assert.Equal(11, run.Int(PlayerDataInfo.data_main_boss_level));
     }
 
-    // B21: guide 0 points at the challenge; at guide 1 the bought hero goes to cell 7 and the drag hint shows;
+    // Guide 0 points at the challenge; at guide 1 the bought hero goes to cell 7 and the drag hint shows;
     // the first merge makes it 2; closing the new-hero window shows xin_tip, whose tap makes it 3; the next
     // merge points at an empty fight slot.
     [Fact]

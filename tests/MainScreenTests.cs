@@ -1,4 +1,4 @@
-// The main screen's economy jobs (B1-B7), played through the start.
+// The main screen's economy jobs, played through the start.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,7 +32,7 @@ public class MainScreenTests
 
     static string Gold(string screen) => GameRun.Line(screen, "txt_jinbi").Trim();
 
-    // B2 then B6 on one run: buy a second level-1 hero, drag it onto the seeded one, then take the new-hero ad.
+    // One run: buy a second level-1 hero, drag it onto the seeded one, then take the new-hero ad.
     static readonly Lazy<(GameRun run, string merged, string afterAd)> mergeRun = new(() =>
     {
         var run = Saved(j => j[PlayerDataInfo.data_player_total_gold] = "1000");
@@ -42,7 +42,7 @@ public class MainScreenTests
         return (run, screens[1], screens[2]);
     });
 
-    // B1: quick-buy places a level-1 hero in the first free cell, charges its price and raises the next price.
+    // Quick-buy places a level-1 hero in the first free cell, charges its price and raises the next price.
     [Fact]
     public void BuyPlacesHeroAndCharges()
     {
@@ -55,7 +55,7 @@ public class MainScreenTests
         Assert.Equal("1", run.Str(PlayerDataInfo.data_merge_level + "btnName1"));
     }
 
-    // B1 rule: with every cell taken, buying shows the "no free cell" tip and charges nothing.
+    // With every cell taken, buying shows the "no free cell" tip and charges nothing.
     [Fact]
     public void BuyOnFullBoardShowsTip()
     {
@@ -69,7 +69,7 @@ public class MainScreenTests
         Assert.Equal(11, run.Int(PlayerDataInfo.data_hero_click_Number + 1001));
     }
 
-    // B2: two heroes of one level merge into the next level: experience, saved cells, new max level.
+    // Two heroes of one level merge into the next level: experience, saved cells, new max level.
     [Fact]
     public void DragMergesEqualLevels()
     {
@@ -83,7 +83,7 @@ public class MainScreenTests
         Assert.Equal(10, run.Int(PlayerDataInfo.data_player_atExp));
     }
 
-    // B2 rules: a level-25 pair bounces back, different levels swap, an empty target takes the hero.
+    // A level-25 pair bounces back, different levels swap, an empty target takes the hero.
     [Fact]
     public void DropBouncesSwapsAndMoves()
     {
@@ -101,7 +101,7 @@ public class MainScreenTests
         Assert.Equal(0, run.Int(PlayerDataInfo.data_player_atExp));
     }
 
-    // B3: a hero dropped on the recycle button is removed and refunds a tenth of its next price.
+    // A hero dropped on the recycle button is removed and refunds a tenth of its next price.
     [Fact]
     public void RecycleRefundsTenthOfPrice()
     {
@@ -112,7 +112,7 @@ public class MainScreenTests
         Assert.Equal("", run.Str(PlayerDataInfo.data_merge_level + "btnName6"));
     }
 
-    // B4: each hero pays Income x5 every 5 s; the label shows the board's income a second.
+    // Each hero pays Income x5 every 5 s; the label shows the board's income a second.
     [Fact]
     public void HeroesPayIncomeOverTime()
     {
@@ -123,7 +123,7 @@ public class MainScreenTests
         Assert.Equal("txt_jinbi \"20\"", Gold(screens[2]));
     }
 
-    // B4 rule: while a speed-up runs (x2 rate) the countdown runs twice as fast and a payout is Income x10 x2,
+    // While a speed-up runs (x2 rate) the countdown runs twice as fast and a payout is Income x10 x2,
     // which its popup shows.
     [Fact]
     public void BoostedHeroesPayFasterAndMore()
@@ -150,7 +150,7 @@ public class MainScreenTests
         Assert.Contains("txt_shouyi \"40/秒\"", screen);
     }
 
-    // B5: reaching the level's experience raises the player level and opens PlayerUpUI; its claim adds the level's gems.
+    // Reaching the level's experience raises the player level and opens PlayerUpUI; its claim adds the level's gems.
     [Fact]
     public void LevelUpOpensPlayerUpAndClaimAddsGems()
     {
@@ -171,7 +171,7 @@ public class MainScreenTests
         Assert.Equal(5, run.Int(PlayerDataInfo.data_player_atExp));
     }
 
-    // B6: a merge to a new best level opens LockNewHeroUI for that hero; its ad gives 3 gems and closes it.
+    // A merge to a new best level opens LockNewHeroUI for that hero; its ad gives 3 gems and closes it.
     [Fact]
     public void NewHeroPopupAdGivesGems()
     {
@@ -185,7 +185,7 @@ public class MainScreenTests
         Assert.Equal(2, run.Int(PlayerDataInfo.data_model_hero_idMax));
     }
 
-    // B7: the first speed-up is free, the next costs 5 gems (none: tip), the ad one adds another 60 s; the timer shows.
+    // The first speed-up is free, the next costs 5 gems (none: tip), the ad one adds another 60 s; the timer shows.
     [Fact]
     public void SpeedUpByGemsAndAd()
     {

@@ -1,4 +1,4 @@
-// The menu windows' jobs (B8–B16), played through the start; the music and the side menu in-process.
+// The menu windows' jobs, played through the start; the music and the side menu in-process.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -37,7 +37,7 @@ public class MenuTests
     static string[] Cmd(params object[] parts) =>
         parts.SelectMany(p => p is string[] a ? a : new[] { (string)p }).ToArray();
 
-    // B8: with hero 10 reached, rows 1..3 sell for gold, row 4 for gems (a boosted cell), the rest are locked.
+    // With hero 10 reached, rows 1..3 sell for gold, row 4 for gems (a boosted cell), the rest are locked.
     [Fact]
     public void ShopSellsForGoldAndGemsAndLocksTheRest()
     {
@@ -61,7 +61,7 @@ public class MenuTests
         Assert.Contains("btn_jinbi [button] \"730\"", shop);
     }
 
-    // B8: no gold or gems: a tip and nothing spent (a gem attempt is still counted); a full board takes no gold.
+    // No gold or gems: a tip and nothing spent (a gem attempt is still counted); a full board takes no gold.
     [Fact]
     public void ShopSpendsNothingItCannotPayOrPlace()
     {
@@ -88,7 +88,7 @@ public class MenuTests
         Assert.Equal(0, run.Int(PlayerDataInfo.data_hero_click_Number + 1001));
     }
 
-    // B9: the gallery opens on the hero in use (not selectable), its tip opens LevelDesUI; the sign-in trial
+    // The gallery opens on the hero in use (not selectable), its tip opens LevelDesUI; the sign-in trial
     // hero, though locked, is selected: counted, saved and shown on the main screen.
     [Fact]
     public void GalleryShowsTheHeroInUseAndSelectsTheTrialHero()
@@ -117,7 +117,7 @@ public class MenuTests
         Assert.Equal(1, run.Int(PlayerDataInfo.data_role_select_time_ + 1005));
     }
 
-    // B9: a swipe turns the carousel to another unlocked hero, who is selected and shown on the main screen.
+    // A swipe turns the carousel to another unlocked hero, who is selected and shown on the main screen.
     [Fact]
     public void GallerySwipesToAnUnlockedHeroAndSelectsIt()
     {
@@ -130,7 +130,7 @@ public class MenuTests
         Assert.Equal(2, run.Int(PlayerDataInfo.data_model_hero_id));
     }
 
-    // B10: the three toggles are saved and shown as saved the next time.
+    // The three toggles are saved and shown as saved the next time.
     [Fact]
     public void SettingsTogglesAreSavedAndShownAgain()
     {
@@ -161,7 +161,7 @@ public class MenuTests
         Engine.Frame();
     }
 
-    // B10, issue 14: the main scene's music starts silent when music is off and follows SetUI's music toggle.
+    // The main scene's music starts silent when music is off and follows SetUI's music toggle.
     [Fact]
     public void MusicFollowsTheSavedStateAndTheToggle()
     {
@@ -178,7 +178,7 @@ public class MenuTests
         Tap("SetUI/btn_close");
     }
 
-    // B11: btn_open slides the menu out; taps on its own buttons keep it, any other tap slides it back once.
+    // btn_open slides the menu out; taps on its own buttons keep it, any other tap slides it back once.
     [Fact]
     public void SideMenuStaysForItsOwnButtonsAndClosesOnAnyOtherTap()
     {
@@ -197,7 +197,7 @@ public class MenuTests
         Tap("ShopUI/btn_close");
     }
 
-    // B11: the dots show what waits (sign-in, a finished task, a reached achievement) and go once it is claimed.
+    // The dots show what waits (sign-in, a finished task, a reached achievement) and go once it is claimed.
     [Fact]
     public void RedDotsShowWhatWaitsAndGoOnceClaimed()
     {
@@ -216,7 +216,7 @@ public class MenuTests
         }
     }
 
-    // B12: day 1 pays 10 gems once; the same day the claim doesn't pay again and the ad button is gone. The next
+    // Day 1 pays 10 gems once; the same day the claim doesn't pay again and the ad button is gone. The next
     // day the ad doubles day 2 (20 gems) and its trial hero is offered, shown over the fireworks, and taken into use.
     [Fact]
     public void SignInPaysOnceADayAndTheAdDoublesAndGivesTheTrialHero()
@@ -243,7 +243,7 @@ public class MenuTests
         Assert.Equal(5, run.Int(PlayerDataInfo.data_model_hero_id));
     }
 
-    // B12: after day 7 a second round starts at day 1 and gives no trial heroes; a trial hero a day old is
+    // After day 7 a second round starts at day 1 and gives no trial heroes; a trial hero a day old is
     // taken back and the best unlocked hero shown again.
     [Fact]
     public void SignInSecondRoundHasNoTrialHeroesAndATrialHeroExpires()
@@ -268,7 +268,7 @@ public class MenuTests
         Assert.Equal(20, run.Int(PlayerDataInfo.data_player_total_diamond));
     }
 
-    // B13: the 20th merge of the day completes the merge task; its claim pays 10 gems and marks it done.
+    // The 20th merge of the day completes the merge task; its claim pays 10 gems and marks it done.
     [Fact]
     public void DailyTaskCompletedByAMergePaysGems()
     {
@@ -282,7 +282,7 @@ public class MenuTests
         Assert.Equal(110, run.Int(PlayerDataInfo.data_player_total_diamond));
     }
 
-    // B13, B15: a new day clears the daily tasks (claimed or not) and gives back the five gem ads.
+    // A new day clears the daily tasks (claimed or not) and gives back the five gem ads.
     [Fact]
     public void ANewDayResetsTasksAndGemAds()
     {
@@ -299,7 +299,7 @@ public class MenuTests
         Assert.Equal("0#0", run.Str(PlayerDataInfo.data_today_task_ads));
     }
 
-    // B14: the 30th level-1 purchase reaches the first achievement; its claim pays 5 gems and it sinks as done.
+    // The 30th level-1 purchase reaches the first achievement; its claim pays 5 gems and it sinks as done.
     [Fact]
     public void AchievementReachedByPurchasesPaysGems()
     {
@@ -317,7 +317,7 @@ public class MenuTests
         Assert.Equal(5, run.Int(PlayerDataInfo.data_player_total_diamond));
     }
 
-    // B14: progress is recounted from the counters of each kind (a stored figure alone claims nothing):
+    // Progress is recounted from the counters of each kind (a stored figure alone claims nothing):
     // merges of a level, challenges with a hero, flawless wins.
     [Fact]
     public void AchievementProgressIsRecountedFromItsCounters()
@@ -336,7 +336,7 @@ public class MenuTests
         Assert.Equal("0#4", run.Str(PlayerDataInfo.data_arrain_ + "not5"));
     }
 
-    // B15: five ads a day, 5 gems each; then the button is disabled.
+    // Five ads a day, 5 gems each; then the button is disabled.
     [Fact]
     public void GemsByAdFiveTimesADay()
     {
@@ -348,7 +348,7 @@ public class MenuTests
         Assert.Equal(25, run.Int(PlayerDataInfo.data_player_total_diamond));
     }
 
-    // B16: a spin costs 5 gems and shows a prize, collected once after the wheel stops; an ad spin uses a free
+    // A spin costs 5 gems and shows a prize, collected once after the wheel stops; an ad spin uses a free
     // charge and no gems.
     [Fact]
     public void WheelSpinsForGemsOrAFreeCharge()
@@ -366,7 +366,7 @@ public class MenuTests
         Assert.Equal(2, run.Int(PlayerDataInfo.data_reward_number));
     }
 
-    // B16: without 5 gems there is no spin; without charges the ad button is off and the dot gone; a charge comes
+    // Without 5 gems there is no spin; without charges the ad button is off and the dot gone; a charge comes
     // back for each 8 h window gone by (8 h past the timer: two) and a new window starts.
     [Fact]
     public void WheelNeedsGemsOrChargesAndChargesComeBackAfterEightHours()

@@ -1,4 +1,4 @@
-// Issue 10's own classes (Messenger, TimeManger, VibrationManger) and the ad service's payout, in-process
+// The game's own classes (Messenger, TimeManger, VibrationManger) and the ad service's payout, in-process
 // through the game's code on the live Main scene.
 using System;
 using System.Collections.Generic;
@@ -146,7 +146,7 @@ public class OwnClassesTests
     }
 
     // TimeManger.DateStringFromNow: an offline stamp that can't be read is worth nothing, so Main's load offers
-    // no offline gold (the seconds-away payout and a stamp in the future are StartupTests' A5/A6).
+    // no offline gold (the seconds-away payout and a stamp in the future are StartupTests' focus and offline tests).
     [Fact]
     public void AnUnreadableOfflineStampOffersNothing()
     {

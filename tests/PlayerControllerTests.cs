@@ -334,7 +334,7 @@ public class PlayerControllerTests
         Assert.False(pc.isBossBox);
     }
 
-    // Issue 13: the won challenge's GameOverUI posts the level's timings, which reach the stats server's stand-in;
+    // The won challenge's GameOverUI posts the level's timings, which reach the stats server's stand-in;
     // with no reaction time recorded in the run, it shows the default one.
     [Fact]
     public void AWonChallengePostsItsTimingsToTheStatsServer()

@@ -1,4 +1,4 @@
-// Start-up and system jobs (A1-A9): boot, first-run data, save snapshot, focus, offline reward, exit, SDK, cleanup.
+// Start-up and system jobs: boot, first-run data, save snapshot, focus, offline reward, exit, SDK, cleanup.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ using Xunit;
 
 public class StartupTests
 {
-    // One fresh install, started and quit; A1, A3, A4 and A8 each read their part of it.
+    // One fresh install, started and quit; the boot, first-run, snapshot and SDK tests each read their part of it.
     static readonly Lazy<(GameRun run, string screen)> firstRun = new(() =>
     {
         var run = new GameRun();
@@ -18,7 +18,7 @@ public class StartupTests
 
     static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-    // A1: the boot scene's Step loads Main, whose MainUI builds the main screen.
+    // The boot scene's Step loads Main, whose MainUI builds the main screen.
     [Fact]
     public void BootLoadsMainScreen()
     {
@@ -27,7 +27,7 @@ public class StartupTests
         Assert.Contains("merge_list [list 12]", screen);
     }
 
-    // A3: a first run seeds the save, one level-1 hero in cell 6 and slot 2, and shows the guide layer.
+    // A first run seeds the save, one level-1 hero in cell 6 and slot 2, and shows the guide layer.
     [Fact]
     public void FirstRunSeedsDataAndGuide()
     {
@@ -42,7 +42,7 @@ public class StartupTests
         Assert.InRange(long.Parse(run.Str(PlayerDataInfo.data_player_offline_time)), Now - 60, Now);
     }
 
-    // A4: JsonSaveData writes its snapshot to persistentDataPath/JsonTest.json and sends the five analytics events.
+    // JsonSaveData writes its snapshot to persistentDataPath/JsonTest.json and sends the five analytics events.
     [Fact]
     public void SnapshotFileAndAnalytics()
     {
@@ -54,7 +54,7 @@ public class StartupTests
             Assert.Contains("Umeng event: " + name + " = 1", run.Log);
     }
 
-    // A8: AppForce starts the welvabex SDK; its native thread asks for the app thread and the dispatch runs on the main thread.
+    // AppForce starts the welvabex SDK; its native thread asks for the app thread and the dispatch runs on the main thread.
     [Fact]
     public void SdkDispatchRunsOnMainThread()
     {
@@ -78,7 +78,7 @@ public class StartupTests
         return run;
     }
 
-    // A5: losing focus saves the snapshot and stamps the offline time; regaining it on Main offers what was earned since.
+    // Losing focus saves the snapshot and stamps the offline time; regaining it on Main offers what was earned since.
     // Played at the wall clock: the stamp is in the future at the start (nothing offered), focus 0 resets it to now.
     [Fact]
     public void FocusLossStampsOfflineTimeAndFocusOffersReward()
@@ -94,7 +94,7 @@ public class StartupTests
         Assert.Equal(2, Regex.Matches(run.Log, "Umeng event: level =").Count);
     }
 
-    // A6: the offline reward (seconds away x income) is claimed as is, or x3 through the ad; both reset the offline time.
+    // The offline reward (seconds away x income) is claimed as is, or x3 through the ad; both reset the offline time.
     [Fact]
     public void OfflineRewardClaimAndAdTriple()
     {
@@ -110,7 +110,7 @@ public class StartupTests
         }
     }
 
-    // A6 rule: nothing is offered while the merge tutorial is unfinished (guide < 2), however long the player was away.
+    // Nothing is offered while the merge tutorial is unfinished (guide < 2), however long the player was away.
     [Fact]
     public void NoOfflineRewardBeforeTutorialEnds()
     {
@@ -120,7 +120,7 @@ public class StartupTests
         Assert.Equal("0", run.Str(PlayerDataInfo.data_player_total_gold));
     }
 
-    // A7: Escape twice within 0.5 s quits (the save is still written); two presses 0.7 s apart do not.
+    // Escape twice within 0.5 s quits (the save is still written); two presses 0.7 s apart do not.
     [Fact]
     public void DoubleEscapeQuits()
     {
@@ -130,7 +130,7 @@ public class StartupTests
         Assert.Equal(1, run.Int(PlayerDataInfo.data_player_level));
     }
 
-    // A2 (in process: the screen isn't visible through the start): FullScreen takes the largest resolution, full screen.
+    // In process, as the screen isn't visible through the start: FullScreen takes the largest resolution, full screen.
     [Fact]
     public void FullScreenTakesLargestResolution()
     {
@@ -140,7 +140,7 @@ public class StartupTests
         Assert.Equal((largest.width, largest.height), (Screen.width, Screen.height));
     }
 
-    // A9 (in process): when MessengerHelper goes, as at quit, Messenger drops every listener.
+    // In process: when MessengerHelper goes, as at quit, Messenger drops every listener.
     [Fact]
     public void MessengerHelperCleansUpWhenDestroyed()
     {
