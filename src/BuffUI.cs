@@ -158,14 +158,14 @@ public class BuffUI : Window
     /// <summary>
     /// 监听buff，当存在buff时，更改新的buff状态
     /// </summary>
-    /// <param name="str"></param>
+    /// <param name="entered"></param>
     /// <param name="isFoundBuff"></param>
-    private void OnBuff(string str, bool isFoundBuff, int typeBuff)
+    private void OnBuff(string entered, bool isFoundBuff, int typeBuff)
     {
-        Debug.Log(str + "   typeBuff  ==   " + typeBuff + "  targe_buff= " + targe_buff);
-        if (str.Length>0)
+        Debug.Log(entered + "   typeBuff  ==   " + typeBuff + "  targe_buff= " + targe_buff);
+        if (entered.Length>0)
         {
-            if (str.Length==1)// 第一次点击，时间间歇不算入反应时间
+            if (entered.Length==1)// 第一次点击，时间间歇不算入反应时间
             {
                 isTestTime = true;
                 // Subtracts the 0.35-second delay before input opens, so that delay is not counted
@@ -173,15 +173,15 @@ public class BuffUI : Window
                 MainUI.fanying_time -= 0.35f;
             }
             // A finished sequence has no next letter to hint.
-            if (str.Length < targe_buff.Length)
+            if (entered.Length < targe_buff.Length)
             {
-                Debug.Log("  targe_buff.Substring =        " + targe_buff.Substring(str.Length, 1));
-                if (targe_buff.Substring(str.Length, 1) == "a")
+                Debug.Log("  targe_buff.Substring =        " + targe_buff.Substring(entered.Length, 1));
+                if (targe_buff.Substring(entered.Length, 1) == "a")
                 {
                     Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 2, 1);
 
                 }
-                else if (targe_buff.Substring(str.Length, 1)== "j")
+                else if (targe_buff.Substring(entered.Length, 1)== "j")
                 {
                     Messenger.Broadcast<int, int>(PlayerEvent.evt_guide_state, 1, 1);
                 }
@@ -193,9 +193,9 @@ public class BuffUI : Window
         }
        
         buff_games.Clear();
-        for (int a = 0; a < str.Length; a++)
+        for (int a = 0; a < entered.Length; a++)
         {
-            buff_games.Add(str.Substring(a, 1));
+            buff_games.Add(entered.Substring(a, 1));
         }
         OnSetVirList();
         // A wrong tap or a finished sequence reports false and closes the window.
