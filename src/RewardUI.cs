@@ -110,28 +110,28 @@ public class RewardUI : FairyGUI.Window
     int OnResultId()
     {
         int id = 100;
-        int t = Random.Range(1, 101);
-        if (t <=2)
+        int roll = Random.Range(1, 101);
+        if (roll <=2)
         {
             id = 2;
         }
-        else if (t >=3 && t<=7)
+        else if (roll >=3 && roll<=7)
         {
             id = 6;
         }
-        else if (t >= 8 && t <= 15)
+        else if (roll >= 8 && roll <= 15)
         {
             id = 3;
         }
-        else if (t >= 16 && t <= 25)
+        else if (roll >= 16 && roll <= 25)
         {
             id = 5;
         }
-        else if (t >= 26 && t <= 65)
+        else if (roll >= 26 && roll <= 65)
         {
             id = 4;
         }
-        else if (t >= 66)
+        else if (roll >= 66)
         {
             id = 1;
         }
