@@ -169,8 +169,8 @@ public class PlayerData : MonoBehaviour
             Vector3 screenPos = Camera.main.WorldToScreenPoint(headBar.transform.position);
             // Screen space has its origin at the bottom and FairyGUI at the top, so y is flipped.
             screenPos.y = Screen.height - screenPos.y;//转成ui坐标
-            Vector2 v2 = GRoot.inst.GlobalToLocal(screenPos);
-            gcom_bar.position = v2 + new Vector2(gcom_bar.width / 2 - 100, gcom_bar.height / 2);
+            Vector2 uiPos = GRoot.inst.GlobalToLocal(screenPos);
+            gcom_bar.position = uiPos + new Vector2(gcom_bar.width / 2 - 100, gcom_bar.height / 2);
         }
 		// At zero shields the count text is blanked; above zero Update rewrites it every frame.
 		if (MainUI.GetInstance ().liLian_Model == EnumLiLianModel.HuDunModel && hudun_number <= 0) {
@@ -214,7 +214,7 @@ public class PlayerData : MonoBehaviour
 	public void OnHideBar(Boolean ishide)
 	{
 		// Passing true makes the bar visible and false hides it.
-		if (ishide == true) {
+		if (ishide) {
             if(gcom_bar!=null)
                 gcom_bar.visible = true;
 		} else {
