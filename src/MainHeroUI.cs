@@ -73,19 +73,19 @@ public class MainHeroUI : Window
 
     void RenderListHeroItem(int index, GObject obj)
     {
-        GButton GB = obj as GButton;
+        GButton heroButton = obj as GButton;
         // List index 0 maps to hero id 1, so icon names and titles run from 1 and 1001 upward.
-        GB.icon = "ui://JumpRun/" + (index + 1) + "";
-        GB.title = (1001 + index) + "";
+        heroButton.icon = "ui://JumpRun/" + (index + 1) + "";
+        heroButton.title = (1001 + index) + "";
 
         if (show_heroId == index + 1)
-            GB.GetChild("select").visible = true;
+            heroButton.GetChild("select").visible = true;
         else
-            GB.GetChild("select").visible = false;
+            heroButton.GetChild("select").visible = false;
 
         // Set replaces the handler on a reused virtual item so a click selects only that item's
         // current hero.
-        GB.onClick.Set(() =>
+        heroButton.onClick.Set(() =>
         {
             OnSetMainHero(index + 1);
         });
@@ -182,12 +182,12 @@ public class MainHeroUI : Window
 
     void RenderListItemStar(int index, GObject obj)
     {
-        GImage GB = obj as GImage;
+        GImage star = obj as GImage;
         // Enables the first starNumber of the five star images.
         if (starNumber > index)
-            GB.enabled = true;
+            star.enabled = true;
         else
-            GB.enabled = false;
+            star.enabled = false;
     }
 
 
