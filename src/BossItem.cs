@@ -28,8 +28,8 @@ public class BossItem : MonoBehaviour
     void Start()
     {
         // The search includes this object's own transform; the last child named "headBar" wins.
-        Transform[] t = GetComponentsInChildren<Transform>();
-        foreach (Transform item in t)
+        Transform[] transforms = GetComponentsInChildren<Transform>();
+        foreach (Transform item in transforms)
         {
             if (item.name == "headBar")
             {
