@@ -73,7 +73,7 @@ public class LiLianSuccessUI : Window
     }
     protected override void OnUpdate()
     {
-        if (AdsManger.GetInstance().loadRewardVideoAd() == true)
+        if (AdsManger.GetInstance().loadRewardVideoAd())
         {
             btn_ads.visible = true;
 
@@ -140,10 +140,10 @@ public class LiLianSuccessUI : Window
     {
         MainUI.GetInstance().OnChangeEnumLiLianModel();
 
-        float addBlood = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + heroBaseId) + (int)this.addBlood;
-        float addAttack = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_attack_value_ + heroBaseId) + (int)this.addAttack;
-        PlayerPrefs.SetFloat(PlayerDataInfo.data_hero_blood_value_ + heroBaseId, addBlood);
-        PlayerPrefs.SetFloat(PlayerDataInfo.data_hero_attack_value_ + heroBaseId, addAttack);
+        float newBlood = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + heroBaseId) + (int)this.addBlood;
+        float newAttack = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_attack_value_ + heroBaseId) + (int)this.addAttack;
+        PlayerPrefs.SetFloat(PlayerDataInfo.data_hero_blood_value_ + heroBaseId, newBlood);
+        PlayerPrefs.SetFloat(PlayerDataInfo.data_hero_attack_value_ + heroBaseId, newAttack);
         int battleModelNum = PlayerPrefs.GetInt(PlayerDataInfo.data_first_battle_model) + 1;
         PlayerPrefs.SetInt(PlayerDataInfo.data_first_battle_model, battleModelNum);
         float useTime = Time.time - PlayerPrefs.GetFloat(PlayerDataInfo.data_fire_game_time);
@@ -154,11 +154,11 @@ public class LiLianSuccessUI : Window
 
     void RenderListItemStar(int index, GObject obj)
     {
-        GButton _obj = obj.asButton;
+        GButton starButton = obj.asButton;
         if (starNumber - 1 == index)
         {
             Debug.Log("特效====================");
-            GGraph _holder = _obj.GetChild("effect").asGraph;
+            GGraph _holder = starButton.GetChild("effect").asGraph;
             GameObject NGObj = (GameObject)GameObject.Instantiate(Resources.Load("Effects/hecheng"));
             NGObj.transform.localPosition = Vector3.zero;
             NGObj.transform.localScale = Vector3.one * 200;
@@ -169,11 +169,11 @@ public class LiLianSuccessUI : Window
         }
         if (starNumber > index)
         {
-            _obj.enabled = true;
+            starButton.enabled = true;
         }
         else
         {
-            _obj.enabled = false;
+            starButton.enabled = false;
         }
     }
 
