@@ -211,10 +211,10 @@ public class PlayerData : MonoBehaviour
         }
 	}
 
-	public void OnHideBar(Boolean ishide)
+	public void OnHideBar(Boolean isShow)
 	{
 		// Passing true makes the bar visible and false hides it.
-		if (ishide) {
+		if (isShow) {
             if(gcom_bar!=null)
                 gcom_bar.visible = true;
 		} else {
