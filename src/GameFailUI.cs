@@ -31,9 +31,9 @@ public class GameFailUI : Window
 			SceneManager.LoadScene("Main");
 			// Play time is measured from the time stored at game start, and clamped to zero so a
 			// stale or future stored value never reports a negative duration.
-			float num = Time.time - PlayerPrefs.GetFloat(PlayerDataInfo.data_fire_game_time);
-			num = (num > 0f ? num : 0f);
-			MainUI.GetInstance().OnGetTotalTime(0, num);
+			float playTime = Time.time - PlayerPrefs.GetFloat(PlayerDataInfo.data_fire_game_time);
+			playTime = (playTime > 0f ? playTime : 0f);
+			MainUI.GetInstance().OnGetTotalTime(0, playTime);
 			MainUI.isClickGame = true;
 			MainUI.gcom_main_ui.position = new Vector3(0f, 0f, 0f);
 			Hide();
@@ -95,8 +95,7 @@ public class GameFailUI : Window
 			// Every "1" in the localized template is replaced by the stage number, so a template
 			// reading "Stage 1" becomes "Stage 12" on stage 12. Only this branch reports the
 			// failure to Umeng.
-			string text = LanguageManger.OnLanguageChage(8).Replace("1", PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
-			txt_level.text = text;
+			txt_level.text = LanguageManger.OnLanguageChage(8).Replace("1", PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
 			Umeng.GA.FailLevel(PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
 			contentPane.GetChild("tips").visible = true;
 		}
@@ -104,8 +103,8 @@ public class GameFailUI : Window
 		// compounds across failures: 2.0 becomes 2.1, then 2.205.
 		if (MainUI.GetInstance().liLian_Model != EnumLiLianModel.ZhengChangModel)
 		{
-			float num = PlayerPrefs.GetFloat(PlayerDataInfo.data_xulie_times) * 1.05f;
-			PlayerPrefs.SetFloat(PlayerDataInfo.data_xulie_times, num);
+			float xulieTimes = PlayerPrefs.GetFloat(PlayerDataInfo.data_xulie_times) * 1.05f;
+			PlayerPrefs.SetFloat(PlayerDataInfo.data_xulie_times, xulieTimes);
 		}
 	}
 
