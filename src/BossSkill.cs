@@ -19,16 +19,16 @@ public class BossSkill : GComponent
     /// <summary>
     /// 获得特效
     /// </summary>
-    public void ShowMessage(string str)
+    public void ShowMessage(string effectName)
     {
 
         var effect = this.GetChild("effect").asGraph;
         // Loads the effect prefab by name from Resources/Effects; if no prefab has that name, Load
         // returns null and the cast or Instantiate fails.
-        var assetGameObject = Resources.Load("Effects/" + str);
-        var gameObject = (GameObject)UnityEngine.Object.Instantiate(assetGameObject);
-        gameObject.transform.localPosition = this.position;
-        effect.SetNativeObject(new GoWrapper(gameObject));
+        var assetGameObject = Resources.Load("Effects/" + effectName);
+        var effectObject = (GameObject)UnityEngine.Object.Instantiate(assetGameObject);
+        effectObject.transform.localPosition = this.position;
+        effect.SetNativeObject(new GoWrapper(effectObject));
 
     }
 

@@ -25,12 +25,12 @@ public class SceneItem : GButton
         // Destroys the previous preview before creating a new one, so a reused item holds a single
         // model.
         UnityEngine.Object.Destroy(this._warp.wrapTarget);
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("ditu/" + InitData.cfg_sceneData_list[index].UnitySceneName));
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 200f);
-        gameObject.transform.localEulerAngles = new Vector3(-30f, 0f, 0f);
+        GameObject sceneModel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("ditu/" + InitData.cfg_sceneData_list[index].UnitySceneName));
+        sceneModel.transform.localPosition = new Vector3(0f, 0f, 200f);
+        sceneModel.transform.localEulerAngles = new Vector3(-30f, 0f, 0f);
         // The ×1600 scale and −30° tilt size the prefab for the GGraph holder.
-        gameObject.transform.localScale = Vector3.one * 1600f;
-        this._warp.wrapTarget = gameObject;
+        sceneModel.transform.localScale = Vector3.one * 1600f;
+        this._warp.wrapTarget = sceneModel;
         this._holder_model.SetNativeObject(this._warp);
         // Unlocked only once the level is strictly above LockLevel. Equal still shows the lock.
         if (PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka) > InitData.cfg_sceneData_list[index].LockLevel)

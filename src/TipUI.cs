@@ -14,9 +14,9 @@ public class TipUI : GComponent
     {
         base.ConstructFromXML(cxml);
     }
-    public void ShowMessage(float str)
+    public void ShowMessage(float value)
     {
-        GetChild("title").text = "-" + str;
+        GetChild("title").text = "-" + value;
         Transition _t_scale = GetTransition("t1");
         _t_scale.Play(() =>
         {
