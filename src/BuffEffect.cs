@@ -47,7 +47,7 @@ public class BuffEffect : MonoBehaviour
             Debug.Log("indexEffect== " + indexEffect + "  buff_pos=  " + buff_pos + "  attack_number= " + attack_number);
             Vector3 middle = (PlayerController.GetInstance().u_player.transform.position + this.transform.position) / 2;
             // The effect appears halfway between player and buff and is removed after 2 seconds.
-            Destroy(Instantiate(buff_effect, middle, transform.rotation)as GameObject,2);
+            Destroy(Instantiate(buff_effect, middle, transform.rotation),2);
             StartCoroutine(OnYanChiDel());
             
         }
