@@ -81,8 +81,8 @@ public class BaoXiangItem : MonoBehaviour
                 baoxiang_souji.GetComponent<ParticleSystem>().Play();
 
                 // 播放音乐
-                AudioSource mmm = Instantiate(Resources.Load("Audios/baoxiang-jinbi", typeof(AudioSource))) as AudioSource;
-                mmm.Play();
+                AudioSource coinAudio = Instantiate(Resources.Load("Audios/baoxiang-jinbi", typeof(AudioSource))) as AudioSource;
+                coinAudio.Play();
             }
         }
     }
@@ -93,7 +93,7 @@ public class BaoXiangItem : MonoBehaviour
         jinbihuishou.SetActive(true);
         jinbihuishou.GetComponent<ParticleSystem>().Play();
         // 播放音乐
-        AudioSource mmm = Instantiate(Resources.Load("Audios/baoxiang-jinbi", typeof(AudioSource))) as AudioSource;
-        mmm.Play();
+        AudioSource coinAudio = Instantiate(Resources.Load("Audios/baoxiang-jinbi", typeof(AudioSource))) as AudioSource;
+        coinAudio.Play();
     }
 }

@@ -51,9 +51,9 @@ public class BoxUI : Window
 
     protected override void OnShown()
     {
-        int nguanka= PlayerPrefs.GetInt(PlayerDataInfo.data_main_boss_level);
+        int bossLevel= PlayerPrefs.GetInt(PlayerDataInfo.data_main_boss_level);
         // The boss level index read from prefs must be a valid key in cfg_bossData_list.
-        diamond_number = InitData.cfg_bossData_list[nguanka].RewardNumber2;
+        diamond_number = InitData.cfg_bossData_list[bossLevel].RewardNumber2;
 
         contentPane.GetChild("txt_zuanshi").text = "x" + diamond_number;
       

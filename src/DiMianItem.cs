@@ -38,16 +38,16 @@ public class DiMianItem : MonoBehaviour
             {
                 // Substring(0, 3) throws if the first material's name is shorter than three
                 // characters.
-                string str = transform.GetChild(i).gameObject.GetComponent<Renderer>().materials[0].name.Substring(0, 3);
+                string pieceNumber = transform.GetChild(i).gameObject.GetComponent<Renderer>().materials[0].name.Substring(0, 3);
                 // Only the digits in the first three characters are kept. For example, a material
                 // named "s2_rock" becomes "s2_", then "2", which loads "Default_Particles/Small
                 // Pieces2".
-                str = System.Text.RegularExpressions.Regex.Replace(str, "[^0-9]+", string.Empty);
+                pieceNumber = System.Text.RegularExpressions.Regex.Replace(pieceNumber, "[^0-9]+", string.Empty);
                 Destructible dest = transform.GetChild(i).gameObject.AddComponent<Destructible>();
                 // 10 hit points against the 60 damage in OnBaoZha, so one blast destroys every
                 // piece.
                 dest.totalHitPoints = 10;
-                GameObject prefabToInstantiate = Resources.Load("Default_Particles/Small Pieces" + str, typeof(GameObject)) as GameObject;
+                GameObject prefabToInstantiate = Resources.Load("Default_Particles/Small Pieces" + pieceNumber, typeof(GameObject)) as GameObject;
                 dest.damageEffects = new List<DamageEffect>();
                 DamageEffect newEffect = new DamageEffect
                 {

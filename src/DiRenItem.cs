@@ -94,8 +94,8 @@ public class DiRenItem : MonoBehaviour
                       PlayerController.attack_Number = 0;
 
                       // Knocks the player back 3 units, then puts them on their step.
-                      Vector3 ss = move_pos[2] - PlayerController.GetInstance().u_player.transform.forward.normalized * 3.0F;
-                      PlayerController.GetInstance().u_player.transform.DOLocalMove(ss, 0.15F).OnComplete(() =>
+                      Vector3 knockBackPos = move_pos[2] - PlayerController.GetInstance().u_player.transform.forward.normalized * 3.0F;
+                      PlayerController.GetInstance().u_player.transform.DOLocalMove(knockBackPos, 0.15F).OnComplete(() =>
                        {
                            PlayerController.GetInstance().u_player.transform.position = (PlayerController.GetInstance().u_di_list[PlayerController.GetInstance().s_index_pos].GetComponent<DiMianItem>().u_group_pos.transform.position + PlayerController.GetInstance().s_vec3);
                        });
