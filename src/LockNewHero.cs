@@ -106,25 +106,25 @@ public class LockNewHero : Window
         vir_star.itemRenderer = RenderListItemStar;
         vir_star.numItems = 5;
 
-        GameObject effect = Resources.Load("Effects/lihua") as GameObject;
-        GameObject model = GameObject.Instantiate(effect);
-        model.transform.localScale = Vector3.one * 180;
+        GameObject fireworksPrefab = Resources.Load("Effects/lihua") as GameObject;
+        GameObject fireworks = GameObject.Instantiate(fireworksPrefab);
+        fireworks.transform.localScale = Vector3.one * 180;
         _gWarp = new GoWrapper();
-        _gWarp.wrapTarget = model;
+        _gWarp.wrapTarget = fireworks;
         // Both wrappers go in one container on the graph, the fireworks behind the hero; OnHide
         // destroys both wrapped objects through the saved fields.
         Container models = new Container();
         models.AddChild(_gWarp);
 
         // The prefab path depends on the hero id; a missing resource makes Instantiate fail.
-        GameObject effect1 = Resources.Load("juese/juese" + showHeroId) as GameObject;
-        GameObject model1 = GameObject.Instantiate(effect1);
-        model1.transform.localPosition = new Vector3(0, 0, 0);
-        model1.transform.localScale = Vector3.one * 60;
-        model1.transform.localEulerAngles = new Vector3(0, 0, 0);
+        GameObject heroPrefab = Resources.Load("juese/juese" + showHeroId) as GameObject;
+        GameObject heroModel = GameObject.Instantiate(heroPrefab);
+        heroModel.transform.localPosition = new Vector3(0, 0, 0);
+        heroModel.transform.localScale = Vector3.one * 60;
+        heroModel.transform.localEulerAngles = new Vector3(0, 0, 0);
         gWarp = new GoWrapper();
         gWarp.rotationX = -12f;
-        gWarp.wrapTarget = model1;
+        gWarp.wrapTarget = heroModel;
         models.AddChild(gWarp);
         graph_model.SetNativeObject(models);
     }

@@ -55,10 +55,10 @@ public class PlayerUpUI : FairyGUI.Window
         eff_ObjRes.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         eff_ObjRes.transform.localScale = Vector3.one * 180;
         eff_ObjRes.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-        var o = UnityEngine.Object.Instantiate(eff_ObjRes);
-        GoWrapper a = new GoWrapper();
-        a.wrapTarget = o;
-        effect.SetNativeObject(a);
+        var effectObj = UnityEngine.Object.Instantiate(eff_ObjRes);
+        GoWrapper wrapper = new GoWrapper();
+        wrapper.wrapTarget = effectObj;
+        effect.SetNativeObject(wrapper);
     }
 
     protected override void OnUpdate()

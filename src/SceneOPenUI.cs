@@ -50,11 +50,11 @@ public class SceneOPenUI : FairyGUI.Window
         graph_model.displayObject.Dispose();
         // The prefab loads from Resources at "ditu/" plus sceneName. The name must match an asset
         // there, or the cast yields null.
-        var ob = UnityEngine.Object.Instantiate(Resources.Load("ditu/" + sceneName)) as GameObject;
-        ob.transform.localPosition = new Vector3(0f, 0f, 200);
-        ob.transform.localEulerAngles = new Vector3(-30f, 0f, 0f);
-        ob.transform.localScale = Vector3.one * 2200;
-        graph_model.SetNativeObject(new GoWrapper(ob));
+        var sceneModel = UnityEngine.Object.Instantiate(Resources.Load("ditu/" + sceneName)) as GameObject;
+        sceneModel.transform.localPosition = new Vector3(0f, 0f, 200);
+        sceneModel.transform.localEulerAngles = new Vector3(-30f, 0f, 0f);
+        sceneModel.transform.localScale = Vector3.one * 2200;
+        graph_model.SetNativeObject(new GoWrapper(sceneModel));
     }
 
 
