@@ -115,13 +115,12 @@ public class GameFireUI : Window
 			_guideLayer.SetSize(GRoot.inst.width, GRoot.inst.height);
 			_guideLayer.AddRelation(GRoot.inst, RelationType.Size);
 			_guideLayer.sortingOrder = 3;
-			GGraph gGraph = contentPane.GetChild("effectbowei").asGraph;
-			GameObject gameObject = Resources.Load("Effects/xszy_bowen", typeof(GameObject)) as GameObject;
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-			gameObject2.transform.localScale = Vector3.one * 20f;
-			GoWrapper value = new GoWrapper(gameObject2);
-			gGraph.SetNativeObject(value);
-			gGraph.visible = false;
+			GGraph rippleGraph = contentPane.GetChild("effectbowei").asGraph;
+			GameObject ripplePrefab = Resources.Load("Effects/xszy_bowen", typeof(GameObject)) as GameObject;
+			GameObject ripple = UnityEngine.Object.Instantiate(ripplePrefab);
+			ripple.transform.localScale = Vector3.one * 20f;
+			rippleGraph.SetNativeObject(new GoWrapper(ripple));
+			rippleGraph.visible = false;
 		}
 		// The init positions restore the layout on show and hide. jump_pos and attack_pos track
 		// the buttons after reaction-mode swaps.
@@ -151,7 +150,7 @@ public class GameFireUI : Window
 		_guideLayer.GetChild("y_zhan_box").visible = false;
 		click_number++;
 		visible = true;
-		GGraph gGraph = contentPane.GetChild("effectbowei").asGraph;
+		GGraph rippleGraph = contentPane.GetChild("effectbowei").asGraph;
 		Debug.Log("新手 ====" + index + "    direnType =" + direnType);
 		if (index == 1)
 		{
@@ -160,7 +159,7 @@ public class GameFireUI : Window
 				_guideLayer.GetChild("y_zhan_jump").visible = true;
 			}
 			OnSetGuideLayer(btn_jump);
-			gGraph.visible = true;
+			rippleGraph.visible = true;
 		}
 		else if (index == 2)
 		{
@@ -169,12 +168,12 @@ public class GameFireUI : Window
 				_guideLayer.GetChild("y_zhan_attack").visible = true;
 			}
 			OnSetGuideLayer(btn_attack);
-			gGraph.visible = true;
+			rippleGraph.visible = true;
 		}
 		else if (index == 3)
 		{
 			PlayerPrefs.SetInt(PlayerDataInfo.data_gudie_zhandou, 1);
-			gGraph.visible = false;
+			rippleGraph.visible = false;
 			contentPane.GetChild("hand").visible = false;
 			_guideLayer.RemoveFromParent();
 		}
@@ -189,7 +188,7 @@ public class GameFireUI : Window
 			else if (direnType == 3)
 			{
 				btn_box.visible = true;
-				gGraph.visible = false;
+				rippleGraph.visible = false;
 				OnSetGuideLayer(btn_box);
 				contentPane.GetChild("hand").visible = false;
 				_guideLayer.GetChild("y_zhan_jump").visible = false;
@@ -208,9 +207,9 @@ public class GameFireUI : Window
 		{
 			GRoot.inst.AddChild(_guideLayer);
 			Rect rect = button.TransformRect(new Rect(0f, 0f, button.width, button.width), _guideLayer);
-			GObject gObject = _guideLayer.GetChild("window");
-			gObject.size = new Vector2((int)rect.size.x, (float)((int)rect.size.y)) * 1.2f;
-			gObject.TweenMove(new Vector2((int)rect.position.x, (float)((int)rect.position.y)), 0.5f);
+			GObject guideWindow = _guideLayer.GetChild("window");
+			guideWindow.size = new Vector2((int)rect.size.x, (int)rect.size.y) * 1.2f;
+			guideWindow.TweenMove(new Vector2((int)rect.position.x, (int)rect.position.y), 0.5f);
 			contentPane.GetChild("hand").visible = true;
 			contentPane.GetChild("hand").position = button.position;
 			_guideLayer.GetChild("btn_jixu").onClick.Set(delegate ()
@@ -239,7 +238,7 @@ public class GameFireUI : Window
 		}
 		else
 		{
-			float num = 0f;
+			float damage = 0f;
 			// Outside shield mode, i_shiwu 3 only vibrates and flashes, and deals no damage.
 			if (i_shiwu == 3 && MainUI.GetInstance().liLian_Model != EnumLiLianModel.HuDunModel)
 			{
@@ -253,21 +252,21 @@ public class GameFireUI : Window
 				t_shiwu.Play();
 				// In LingShiWu mode the damage is totalTime + 100, so one hit always ends the run;
 				// otherwise the stored max health is divided by MathChange.OnResultBlood().
-				num = ((MainUI.GetInstance().liLian_Model != EnumLiLianModel.LingShiWuModel) ? (int)(PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)) / MathChange.OnResultBlood()) : (totalTime + 100f));
+				damage = ((MainUI.GetInstance().liLian_Model != EnumLiLianModel.LingShiWuModel) ? (int)(PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)) / MathChange.OnResultBlood()) : (totalTime + 100f));
 				error_number++;
 			}
 			else if (i_shiwu == 0)
 			{
 				// For i_shiwu 0 and 4 the heroId argument itself is the damage amount.
-				num = heroId;
+				damage = heroId;
 			}
 			else if (i_shiwu == 4)
 			{
-				num = heroId;
+				damage = heroId;
 			}
 			else if (i_shiwu == 5)
 			{
-				num = ((MainUI.GetInstance().liLian_Model != EnumLiLianModel.ZhengChangModel) ? (PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)) * 0.8f) : ((int)((float)MathChange.OnGetGuaiWuAttack(PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka)) * 1.5f)));
+				damage = ((MainUI.GetInstance().liLian_Model != EnumLiLianModel.ZhengChangModel) ? (PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)) * 0.8f) : ((int)(MathChange.OnGetGuaiWuAttack(PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka)) * 1.5f)));
 				PlayerData.GetInstance().OnChangeBaoZha();
 			}
 			// In shield mode each shield absorbs one hit completely. With none left, the hit is
@@ -282,9 +281,9 @@ public class GameFireUI : Window
 					Debug.Log("<color=red>111 HuDunModel===<>/color" + PlayerData.GetInstance().hudun_number);
 					return;
 				}
-				num = (int)totalTime + 100;
+				damage = (int)totalTime + 100;
 			}
-			totalTime -= num;
+			totalTime -= damage;
 			// On stage 1 health never drops below 100.
 			if (PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka) == 1 && totalTime < 100f)
 			{
@@ -296,9 +295,9 @@ public class GameFireUI : Window
 				totalTime = 10f;
 			}
 			// The damage popup appears only while still alive and only for positive damage.
-			if (totalTime > 0f && num > 0f)
+			if (totalTime > 0f && damage > 0f)
 			{
-				txt_error.text = "-" + (int)num;
+				txt_error.text = "-" + (int)damage;
 				t_error.Play(delegate
 				{
 					txt_error.text = string.Empty;
@@ -350,12 +349,12 @@ public class GameFireUI : Window
 			t1.Play(delegate
 			{
 				isTime = true;
-				GGraph gGraph = contentPane.GetChild("effect").asGraph;
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/shijian"));
-				gameObject.transform.localScale = Vector3.one * 900f;
-				GoWrapper value = new GoWrapper(gameObject);
-				gGraph.SetNativeObject(value);
-				UnityEngine.Object.Destroy(value.gameObject, 2f);
+				GGraph effectGraph = contentPane.GetChild("effect").asGraph;
+				GameObject effect = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/shijian"));
+				effect.transform.localScale = Vector3.one * 900f;
+				GoWrapper wrapper = new GoWrapper(effect);
+				effectGraph.SetNativeObject(wrapper);
+				UnityEngine.Object.Destroy(wrapper.gameObject, 2f);
 				txt_go.visible = false;
 				PlayerController.GetInstance().isCheckHaveMan();
 			});
@@ -377,12 +376,12 @@ public class GameFireUI : Window
 		{
 			if (PlayerController.GetInstance().at_diren != null && PlayerController.GetInstance().at_diren.tag == "boss")
 			{
-				BossItem component = PlayerController.GetInstance().at_diren.GetComponent<BossItem>();
+				BossItem boss = PlayerController.GetInstance().at_diren.GetComponent<BossItem>();
 				boss_blood.visible = true;
-				contentPane.GetChild("boss_right").asProgress.value = component.boss_blood;
-				contentPane.GetChild("boss_right").asProgress.max = component.boss_Total_bldod;
-				contentPane.GetChild("boss_left").asProgress.value = component.boss_blood;
-				contentPane.GetChild("boss_left").asProgress.max = component.boss_Total_bldod;
+				contentPane.GetChild("boss_right").asProgress.value = boss.boss_blood;
+				contentPane.GetChild("boss_right").asProgress.max = boss.boss_Total_bldod;
+				contentPane.GetChild("boss_left").asProgress.value = boss.boss_blood;
+				contentPane.GetChild("boss_left").asProgress.max = boss.boss_Total_bldod;
 			}
 			else
 			{
@@ -416,8 +415,8 @@ public class GameFireUI : Window
 			}
 			// The warning shows below 25 percent of max health but above zero: 20 of 100 shows it,
 			// 0 hides it. BingSi mode's max is the 99 it starts with.
-			float num = totalTime / ((MainUI.GetInstance().liLian_Model == EnumLiLianModel.BingSiModel) ? 99f : PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)));
-			contentPane.GetChild("die_ui").visible = ((num < 0.25f && num > 0f) ? true : false);
+			float healthRatio = totalTime / ((MainUI.GetInstance().liLian_Model == EnumLiLianModel.BingSiModel) ? 99f : PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + (MainUI.GetInstance().atHeroId + 1000)));
+			contentPane.GetChild("die_ui").visible = (healthRatio < 0.25f && healthRatio > 0f);
 			Messenger.Broadcast(PlayerEvent.evt_error_time_blood, totalTime);
 		}
 	}
