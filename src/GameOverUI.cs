@@ -64,7 +64,7 @@ public class GameOverUI : Window
 
         contentPane.GetChild("btn_tip").onClick.Add(() =>
         {
-            if (contentPane.GetChild("tu_tip").visible==false)
+            if (!contentPane.GetChild("tu_tip").visible)
             {
 
                 contentPane.GetChild("tu_tip").visible = true;
@@ -117,7 +117,7 @@ public class GameOverUI : Window
     }
     protected override void OnUpdate()
     {
-        if (AdsManger.GetInstance().loadRewardVideoAd() == true)
+        if (AdsManger.GetInstance().loadRewardVideoAd())
         {
             contentPane.GetChild("btn_get2").visible = true;
 
@@ -318,9 +318,9 @@ public class GameOverUI : Window
 
                 // If the color string is not valid, TryParseHtmlString's failure is ignored and
                 // the default color is used.
-                ColorUtility.TryParseHtmlString("#" + ColorName, out Color _color2);
+                ColorUtility.TryParseHtmlString("#" + ColorName, out Color bandColor);
 
-                contentPane.GetChild("tu_color").asGraph.color = _color2;
+                contentPane.GetChild("tu_color").asGraph.color = bandColor;
             }
         }
     }
