@@ -25,7 +25,7 @@ public static class MathChange
         {
             // _l is the count of digits before the point, e.g. 12345 over 1000 gives 5-3=2, so
             // "12.3k".
-            int _l = total.ToString().Length - (("1000000000000000000000000000").ToString().Length - 1);
+            int _l = total.ToString().Length - ("1000000000000000000000000000".Length - 1);
             return total.ToString().Insert(_l, ".").Substring(0, _l + 2) + "ae";
         }
         else if (total > BigInteger.Parse("1000000000000000000000000"))
@@ -85,13 +85,13 @@ public static class MathChange
         {
             // The ratio is truncated to two decimals; the division at the end rounds down.
             int beiV2Number = (int)(x * 100);
-            BigInteger beiV3Number = (BigInteger)((int)(x * 100));
+            BigInteger beiV3Number = (int)(x * 100);
             for (int i = 1; i < y; i++)
             {
                 beiV3Number *= beiV2Number;
             }
             beiV2Number = 100;
-            BigInteger beiV4Number = (BigInteger)100;
+            BigInteger beiV4Number = 100;
             for (int i = 1; i < y; i++)
             {
                 beiV4Number *= beiV2Number;
@@ -143,17 +143,17 @@ public static class MathChange
     /// </summary>
     public static float OnGetMaxHeroBlood()
     {
-        float attackMax = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + 1001);
+        float bloodMax = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + 1001);
         int _maxNumber= PlayerPrefs.GetInt(PlayerDataInfo.data_model_hero_idMax) + 1000;
         for (int i = 1001; i <= _maxNumber; i++)
         {
-            if (attackMax < PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + i))
+            if (bloodMax < PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + i))
             {
-                attackMax = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + i);
+                bloodMax = PlayerPrefs.GetFloat(PlayerDataInfo.data_hero_blood_value_ + i);
             }
 
         }
-        return attackMax / 5;
+        return bloodMax / 5;
     }
 
     public static string OnChangeString(string str)
