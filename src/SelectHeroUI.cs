@@ -142,7 +142,7 @@ public class SelectHeroUI :Window{
 	/// Returns how much taller the screen is than the 1080x1920 design, in ninths of the width. For
 	/// example, 1080x2340 gives 2340/120 = 19 against 1920/120 = 16, so the result is 3.
 	/// </summary>
-	private float onsss(){
+	private float OnGetScreenHeightOffset(){
 
 		float designIphoneWidth = 1080;
 		float designIphoneHeight = 1920;
@@ -175,7 +175,7 @@ public class SelectHeroUI :Window{
 		Camera.main.clearFlags = CameraClearFlags.Depth;
 		// A taller screen lowers the field of view from 101, but never below 95. For example, an
 		// offset of 3 gives 98.
-		Camera.main.fieldOfView = (101 - onsss() > 94) ? 101 - onsss() : 95;
+		Camera.main.fieldOfView = (101 - OnGetScreenHeightOffset() > 94) ? 101 - OnGetScreenHeightOffset() : 95;
 		Camera.main.cullingMask = -1;
 		Camera.main.farClipPlane = 3000;
 		Camera.main.depth = 3;
@@ -183,8 +183,8 @@ public class SelectHeroUI :Window{
 		// button reflect the current state.
 		MainUI.GetInstance ().OnDeleteSeedHero ();
 		_playerLevel = PlayerPrefs.GetInt (PlayerDataInfo.data_player_guanka);
-		int heroId1 = (virList_shop.GetFirstChildInView () + 1) % virList_shop.numItems;
-		Debug.Log(" OnShown ===" + heroId1);
+		int heroId = (virList_shop.GetFirstChildInView () + 1) % virList_shop.numItems;
+		Debug.Log(" OnShown ===" + heroId);
 		// Selecting saved id minus one puts the saved hero in the centre slot, because the centre
 		// is first visible + 1.
 		this.virList_shop.AddSelection (PlayerPrefs.GetInt (PlayerDataInfo.data_model_hero_id)-1,true);
