@@ -616,10 +616,10 @@ public class MainUI : MonoBehaviour
         btn.GetChild("txt_shouyi").visible = false;
         btn.GetChild("money_type").text = "0";
         GGraph g_shao = btn.GetChild("show_type").asGraph;
-        GameObject f = (GameObject)Instantiate(Resources.Load("Effects/guangquan"));
-        f.transform.localPosition = Vector3.one;
-        f.transform.localScale = Vector3.one * 85;
-        g_shao.SetNativeObject(new GoWrapper(f));
+        GameObject ring = (GameObject)Instantiate(Resources.Load("Effects/guangquan"));
+        ring.transform.localPosition = Vector3.one;
+        ring.transform.localScale = Vector3.one * 85;
+        g_shao.SetNativeObject(new GoWrapper(ring));
         g_shao.visible = false;
         // Each cell keeps a merge_type record of "kind#liftId#pos". Kind "0" is a normal cell and
         // "1" is a cell reserved for a gift box at the saved screen position.
@@ -1006,9 +1006,9 @@ public class MainUI : MonoBehaviour
 
                         OnAddHeroNumber(you_level);
                         GGraph g_hecheng = gbtn.GetChild("effect").asGraph;
-                        GameObject f = Instantiate(r_hecheng_effect);
+                        GameObject effect = Instantiate(r_hecheng_effect);
 
-                        GoWrapper gWarp = new GoWrapper(f);
+                        GoWrapper gWarp = new GoWrapper(effect);
                         g_hecheng.SetNativeObject(gWarp);
                         //效果  动画
                         Destroy(gWarp.gameObject, 2f);
@@ -1079,10 +1079,10 @@ public class MainUI : MonoBehaviour
     public void OnDeleteHero(int heroId) //放入碎片算法
     {
         GGraph g_beishi = btn_delete.GetChild("effect").asGraph;
-        GameObject f = Resources.Load("Effects/jinbihuishou", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("Effects/jinbihuishou", typeof(GameObject)) as GameObject;
 
-        GameObject item = Instantiate(f);
-        GoWrapper gWarp_beishi = new GoWrapper(item);
+        GameObject effect = Instantiate(prefab);
+        GoWrapper gWarp_beishi = new GoWrapper(effect);
         g_beishi.SetNativeObject(gWarp_beishi);
         Destroy(gWarp_beishi.gameObject, 2f);
 
@@ -1090,15 +1090,15 @@ public class MainUI : MonoBehaviour
         source.Play();
         // Config tables are keyed by 1000 + level.
         heroId += 1000;
-        string[] a = Regex.Split(InitData.cfg_heroBase_list[heroId].BeiLv2, ",");
-        float value = float.Parse(a[1], CultureInfo.InvariantCulture);
-        int _num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroId);
-        int _num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroId);
+        string[] beiLv2 = Regex.Split(InitData.cfg_heroBase_list[heroId].BeiLv2, ",");
+        float value = float.Parse(beiLv2[1], CultureInfo.InvariantCulture);
+        int buyCount = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroId);
+        int buyCount2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroId);
         // The recycle refund is one tenth of what the next purchase of this level would cost. It
         // applies the same two growth factors as the shop price, using this level's saved purchase
         // counts. With a price of 5000 the player gets 500 back.
-        BigInteger to = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroId].Gold), value, _num2), InitData.cfg_heroBase_list[heroId].BeiLv, _num1) / 10;
-        OnGoldAdd(to.ToString());
+        BigInteger refund = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroId].Gold), value, buyCount2), InitData.cfg_heroBase_list[heroId].BeiLv, buyCount) / 10;
+        OnGoldAdd(refund.ToString());
     }
 
     //--------------------------------开始战斗---------------------------
@@ -1144,56 +1144,56 @@ public class MainUI : MonoBehaviour
                 }
             }
             GA.StartLevel(PlayerPrefs.GetInt(PlayerDataInfo.data_player_guanka).ToString());
-            int _index = PlayerPrefs.GetInt(PlayerDataInfo.data_scene_number);
+            int sceneId = PlayerPrefs.GetInt(PlayerDataInfo.data_scene_number);
             // The stored scene is kept unless it is past the unlocked range, in which case it
             // resets to 1. A newly unlocked scene takes priority over it.
-            _index = _index > sceneCount ? 1 : _index;
+            sceneId = sceneId > sceneCount ? 1 : sceneId;
             if (sceneCount > PlayerPrefs.GetInt(PlayerDataInfo.data_scene_Max_id))
             {
-                _index = sceneCount;
+                sceneId = sceneCount;
             }
             PlayerPrefs.SetInt(PlayerDataInfo.data_scene_Max_id, sceneCount);
-            PlayerPrefs.SetInt(PlayerDataInfo.data_scene_number, _index);
+            PlayerPrefs.SetInt(PlayerDataInfo.data_scene_number, sceneId);
             if (Step.istest)
             {
                 SceneManager.LoadScene(Step.sceneName);
             }
             else
             {
-                SceneManager.LoadScene(InitData.cfg_sceneData_list[_index].UnitySceneName);
+                SceneManager.LoadScene(InitData.cfg_sceneData_list[sceneId].UnitySceneName);
             }
         }
     }
 
     void OnBuyHero()
     {
-        int num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + autoheroId);
-        int num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + autoheroId);
-        int maxHero = PlayerPrefs.GetInt(PlayerDataInfo.data_player_level);
-        string[] a = Regex.Split(InitData.cfg_heroBase_list[autoheroId].BeiLv2, ",");
-        int b = int.Parse(a[0]);
-        float value = float.Parse(a[1], CultureInfo.InvariantCulture);
-        // Price = base Gold grown by the BeiLv2 factor once per num2 purchase, then by BeiLv once
-        // per num1 purchase. Both counts start at 0, so a first purchase costs exactly Gold.
-        BigInteger jinbi = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[autoheroId].Gold), value, num2), InitData.cfg_heroBase_list[autoheroId].BeiLv, num1);
+        int buyCount = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + autoheroId);
+        int buyCount2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + autoheroId);
+        int playerLevel = PlayerPrefs.GetInt(PlayerDataInfo.data_player_level);
+        string[] beiLv2 = Regex.Split(InitData.cfg_heroBase_list[autoheroId].BeiLv2, ",");
+        int threshold = int.Parse(beiLv2[0]);
+        float value = float.Parse(beiLv2[1], CultureInfo.InvariantCulture);
+        // Price = base Gold grown by the BeiLv2 factor once per buyCount2 purchase, then by BeiLv
+        // once per buyCount purchase. Both counts start at 0, so a first purchase costs exactly Gold.
+        BigInteger jinbi = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[autoheroId].Gold), value, buyCount2), InitData.cfg_heroBase_list[autoheroId].BeiLv, buyCount);
         BigInteger jinbiBase = BigInteger.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_player_total_gold));
         // The coins are only taken when isCheckKongWei has already placed the character in a free
         // cell. If every cell is full, nothing is charged and no counter moves.
         if (jinbiBase >= jinbi && isCheckKongWei(autoheroId, 0))
         {
             // BeiLv2 reads as "threshold,factor". Below the threshold player level, purchases
-            // raise num1 (the BeiLv growth). From the threshold on, they raise num2 (the BeiLv2
-            // growth).
-            if (maxHero < b)
+            // raise buyCount (the BeiLv growth). From the threshold on, they raise buyCount2 (the
+            // BeiLv2 growth).
+            if (playerLevel < threshold)
             {
-                num1 = num1 + 1;
+                buyCount = buyCount + 1;
             }
             else
             {
-                num2 = num2 + 1;
+                buyCount2 = buyCount2 + 1;
             }
-            PlayerPrefs.SetInt(PlayerDataInfo.data_hero_click_Number + autoheroId, num1);
-            PlayerPrefs.SetInt(PlayerDataInfo.data_hero_click_Number2 + autoheroId, num2);
+            PlayerPrefs.SetInt(PlayerDataInfo.data_hero_click_Number + autoheroId, buyCount);
+            PlayerPrefs.SetInt(PlayerDataInfo.data_hero_click_Number2 + autoheroId, buyCount2);
             // Coins are deducted by adding a negative string. OnGoldAdd parses "-" + price as a
             // negative BigInteger.
             OnGoldAdd("-" + jinbi);
@@ -1212,8 +1212,8 @@ public class MainUI : MonoBehaviour
         // The scan skips levels more than 12 below the highest merged level. With a best merge of
         // 15, only levels 4 and up are offered.
         int maxMerge = PlayerPrefs.GetInt(PlayerDataInfo.data_merge_max_hero_id) - 12;
-        int index = maxMerge > 0 ? maxMerge : 0;
-        for (int i = 1 + index; i <= max_index; i++)
+        int skipLevels = maxMerge > 0 ? maxMerge : 0;
+        for (int i = 1 + skipLevels; i <= max_index; i++)
         {
             heroid = 1000 + i;
             // Level 1 can always be bought. Any other level i needs i <= maxOpenHero -
@@ -1221,11 +1221,11 @@ public class MainUI : MonoBehaviour
             // character.
             if (i == 1 || (maxOpenHero - PlayerDataInfo.Count_shop_jinbi_lock_level + 1) >= i)
             {
-                string[] a = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
-                float value = float.Parse(a[1], CultureInfo.InvariantCulture);
-                int num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
-                int num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
-                BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, num2), InitData.cfg_heroBase_list[heroid].BeiLv, num1);
+                string[] beiLv2 = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
+                float value = float.Parse(beiLv2[1], CultureInfo.InvariantCulture);
+                int buyCount = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
+                int buyCount2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
+                BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, buyCount2), InitData.cfg_heroBase_list[heroid].BeiLv, buyCount);
                 // Later levels overwrite earlier ones, so the button ends on the highest
                 // affordable level, not the cheapest.
                 if (price <= jinbi)
@@ -1245,24 +1245,24 @@ public class MainUI : MonoBehaviour
         // lets a later level with an equal price win the tie.
         if (!touch)
         {
-            BigInteger num = 0;
-            for (int i = 1 + index; i <= max_index; i++)
+            BigInteger cheapest = 0;
+            for (int i = 1 + skipLevels; i <= max_index; i++)
             {
                 heroid = 1000 + i;
                 if (i == 1 || (maxOpenHero - PlayerDataInfo.Count_shop_jinbi_lock_level + 1) >= i)
                 {
-                    string[] a = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
-                    float value = float.Parse(a[1], CultureInfo.InvariantCulture);
-                    int num1 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
-                    int num2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
-                    BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, num2), InitData.cfg_heroBase_list[heroid].BeiLv, num1);
-                    if (i == 1 + index)
+                    string[] beiLv2 = Regex.Split(InitData.cfg_heroBase_list[heroid].BeiLv2, ",");
+                    float value = float.Parse(beiLv2[1], CultureInfo.InvariantCulture);
+                    int buyCount = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number + heroid);
+                    int buyCount2 = PlayerPrefs.GetInt(PlayerDataInfo.data_hero_click_Number2 + heroid);
+                    BigInteger price = MathChange.OnGetPow(MathChange.OnGetPow(BigInteger.Parse(InitData.cfg_heroBase_list[heroid].Gold), value, buyCount2), InitData.cfg_heroBase_list[heroid].BeiLv, buyCount);
+                    if (i == 1 + skipLevels)
                     {
-                        num = price;
+                        cheapest = price;
                     }
-                    if (num >= price)
+                    if (cheapest >= price)
                     {
-                        num = price;
+                        cheapest = price;
                         touch = false;
                         buy_hero_id = i;
                         btn_buy.enabled = false;
@@ -1368,8 +1368,8 @@ public class MainUI : MonoBehaviour
                     PlayerPrefs.SetString(PlayerDataInfo.data_merge_level + btn.name, btn.title);
                 }
                 GGraph g_hecheng = btn.GetChild("effect").asGraph;
-                GameObject f = Instantiate(r_hecheng_effect);
-                GoWrapper gWarp = new GoWrapper(f);
+                GameObject effect = Instantiate(r_hecheng_effect);
+                GoWrapper gWarp = new GoWrapper(effect);
                 g_hecheng.SetNativeObject(gWarp);
                 //效果  动画
                 Destroy(gWarp.gameObject, 2f);
@@ -1479,7 +1479,7 @@ public class MainUI : MonoBehaviour
         int maxHero = PlayerPrefs.GetInt(PlayerDataInfo.data_model_hero_idMax);
         int playerLevle = PlayerPrefs.GetInt(PlayerDataInfo.data_player_level);
         string[] loginDay = PlayerPrefs.GetString(PlayerDataInfo.data_max_lift_check).Split('#');
-        int heroId = 9;
+        int giftLevelGap = 9;
         // The timer keeps growing while the level is under the drop threshold. Each drop attempt
         // resets it.
         f_min_lift_time += Time.deltaTime;
@@ -1495,9 +1495,9 @@ public class MainUI : MonoBehaviour
                 // of level 1. With a best of 14, the gift is level 5.
                 if (playerLevle >= PlayerDataInfo.Count_shop_jinbi_lock_level)
                 {
-                    if (maxHero > heroId)
+                    if (maxHero > giftLevelGap)
                     {
-                        OnGetLift((maxHero - heroId) + string.Empty);
+                        OnGetLift((maxHero - giftLevelGap) + string.Empty);
                     }
                     else
                     {
@@ -1515,9 +1515,9 @@ public class MainUI : MonoBehaviour
                 PlayerPrefs.SetString(PlayerDataInfo.data_max_lift_check, _cishu + "#" + TimeManger.GetWeekDay());
                 if (playerLevle >= PlayerDataInfo.Count_shop_jinbi_lock_level)
                 {
-                    if (maxHero > heroId)
+                    if (maxHero > giftLevelGap)
                     {
-                        OnGetLift((maxHero - heroId) + string.Empty);
+                        OnGetLift((maxHero - giftLevelGap) + string.Empty);
                     }
                     else
                     {
@@ -1640,8 +1640,8 @@ public class MainUI : MonoBehaviour
                 reward_number = reward_number + 3;
                 reward_number = reward_number > 3 ? 3 : reward_number;
                 PlayerPrefs.SetInt(PlayerDataInfo.data_reward_number, reward_number);
-                double zero = TimeManger.GetLiftTimes(3600 * 8);
-                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, zero + string.Empty);//重新计时
+                double endTime = TimeManger.GetLiftTimes(3600 * 8);
+                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, endTime + string.Empty);//重新计时
             }
         }
         else if (redTime <= (-3600 * 8))
@@ -1652,8 +1652,8 @@ public class MainUI : MonoBehaviour
                 reward_number = reward_number + 2;
                 reward_number = reward_number > 3 ? 3 : reward_number;
                 PlayerPrefs.SetInt(PlayerDataInfo.data_reward_number, reward_number);
-                double zero = TimeManger.GetLiftTimes(3600 * 8);
-                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, zero + string.Empty);//重新计时
+                double endTime = TimeManger.GetLiftTimes(3600 * 8);
+                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, endTime + string.Empty);//重新计时
             }
         }
         else if (redTime <= 0)
@@ -1664,8 +1664,8 @@ public class MainUI : MonoBehaviour
                 reward_number = reward_number + 1;
                 reward_number = reward_number > 3 ? 3 : reward_number;
                 PlayerPrefs.SetInt(PlayerDataInfo.data_reward_number, reward_number);
-                double zero = TimeManger.GetLiftTimes(3600 * 8);
-                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, zero + string.Empty);//重新计时
+                double endTime = TimeManger.GetLiftTimes(3600 * 8);
+                PlayerPrefs.SetString(PlayerDataInfo.data_reward_time, endTime + string.Empty);//重新计时
             }
         }
     }
@@ -1770,8 +1770,8 @@ public class MainUI : MonoBehaviour
             GButton btn = vir_merge_list.GetChildAt(i).asButton;
             if (btn.icon != null)
             {
-                int _index = 1000 + int.Parse(btn.title);
-                money += InitData.cfg_heroBase_list[_index].Income;
+                int heroId = 1000 + int.Parse(btn.title);
+                money += InitData.cfg_heroBase_list[heroId].Income;
             }
         }
         PlayerPrefs.SetString(PlayerDataInfo.data_shouyi_money, money + string.Empty);
@@ -1827,17 +1827,17 @@ public class MainUI : MonoBehaviour
     public void OnFireBossSkill(Vector3 pos, int heroId)
     {
 
-        BossSkill gcom_tip = (BossSkill)UIPackage.CreateObject("JumpRun", "BossSkill");
-        var tip = Instantiate(Resources.Load("Audios/jiguangfashe_clip", typeof(AudioSource))) as AudioSource;
-        tip.Play();
-        Destroy(tip.gameObject, 3);
-        gcom_tip.ShowMessage(InitData.cfg_heroBase_list[heroId + 1000].EffectName);
-        gcom_tip.sortingOrder = 1;
-        gcom_tip.position = pos + new Vector3(-20, 100);
-        GRoot.inst.AddChild(gcom_tip);
-        GTween.To(gcom_tip.position, (graph_boss.position + new Vector3(-100, -100)), 0.6f).SetEase(EaseType.Linear).OnUpdate((tweener) => //刷新回调
+        BossSkill skill = (BossSkill)UIPackage.CreateObject("JumpRun", "BossSkill");
+        var sound = Instantiate(Resources.Load("Audios/jiguangfashe_clip", typeof(AudioSource))) as AudioSource;
+        sound.Play();
+        Destroy(sound.gameObject, 3);
+        skill.ShowMessage(InitData.cfg_heroBase_list[heroId + 1000].EffectName);
+        skill.sortingOrder = 1;
+        skill.position = pos + new Vector3(-20, 100);
+        GRoot.inst.AddChild(skill);
+        GTween.To(skill.position, (graph_boss.position + new Vector3(-100, -100)), 0.6f).SetEase(EaseType.Linear).OnUpdate((tweener) => //刷新回调
         {
-            gcom_tip.position = tweener.value.vec3;
+            skill.position = tweener.value.vec3;
         }).OnComplete(() => //完成回调
         {
             // Damage is applied only if the boss still has health and something is listening for
@@ -1847,10 +1847,10 @@ public class MainUI : MonoBehaviour
                 Messenger.Broadcast(PlayerEvent.evt_attack_boss, 0, InitData.cfg_heroBase_list[heroId + 1000].Attack);
                 Debug.Log("<color=red>击杀Boss</color>");
                 //奖励
-                int gold = PlayerPrefs.GetInt(PlayerDataInfo.data_main_boss_level);
-                OnGoldAdd(InitData.cfg_bossData_list[gold].RewardNumber1 + string.Empty);
+                int bossLevel = PlayerPrefs.GetInt(PlayerDataInfo.data_main_boss_level);
+                OnGoldAdd(InitData.cfg_bossData_list[bossLevel].RewardNumber1 + string.Empty);
             }
-            gcom_tip.Dispose();
+            skill.Dispose();
         });
     }
 
@@ -2118,10 +2118,10 @@ public class MainUI : MonoBehaviour
         {
             PlayerPrefs.SetInt(PlayerDataInfo.data_diamond_add_number, 5);   //钻石领取次数
         }
-        long zero = long.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_login_time));
+        long lastLoginDay = long.Parse(PlayerPrefs.GetString(PlayerDataInfo.data_login_time));
         // Daily tasks and the 5 diamond claims reset when the action-day timestamp moves past the
         // one saved at the last login.
-        if (TimeManger.OnGetActionTime() > zero)
+        if (TimeManger.OnGetActionTime() > lastLoginDay)
         {
             PlayerPrefs.SetString(PlayerDataInfo.data_today_task_hc, 0 + "#" + 0);  //合成
             PlayerPrefs.SetString(PlayerDataInfo.data_today_task_tz, 0 + "#" + 0);  // 开启挑战
@@ -2395,14 +2395,14 @@ public class MainUI : MonoBehaviour
         {//保存盒子
             int CurrentLevel = PlayerPrefs.GetInt(PlayerDataInfo.data_main_boss_level);
             PlayerPrefs.SetString(PlayerDataInfo.data_main_boss_boss, CurrentLevel + "#" + 1);
-            GameObject bo = Resources.Load("baoxiang/baoxiang") as GameObject;
-            GameObject bosss = Instantiate(bo);
-            bosss.tag = "Untagged";  //防止被物理碰撞
-            bosss.transform.localPosition = new Vector3(0, 0, 1500);
-            bosss.transform.localEulerAngles = new Vector3(-20, 35, -12);
-            bosss.AddComponent<BaoXiangItem>();
-            bosss.transform.localScale = Vector3.one * 55;
-            bosss.GetComponent<BaoXiangItem>().isMainBox = true;
+            GameObject boxPrefab = Resources.Load("baoxiang/baoxiang") as GameObject;
+            GameObject box = Instantiate(boxPrefab);
+            box.tag = "Untagged";  //防止被物理碰撞
+            box.transform.localPosition = new Vector3(0, 0, 1500);
+            box.transform.localEulerAngles = new Vector3(-20, 35, -12);
+            box.AddComponent<BaoXiangItem>();
+            box.transform.localScale = Vector3.one * 55;
+            box.GetComponent<BaoXiangItem>().isMainBox = true;
             if (pos_boss_Warp != null)
             {
                 Destroy(pos_boss_Warp.wrapTarget);
@@ -2412,7 +2412,7 @@ public class MainUI : MonoBehaviour
                 pos_boss_Warp = new GoWrapper();
             }
             Destroy(pos_boss_Warp.wrapTarget);
-            pos_boss_Warp.wrapTarget = bosss;
+            pos_boss_Warp.wrapTarget = box;
             graph_boss.SetNativeObject(pos_boss_Warp);
         }
         else
@@ -2467,32 +2467,32 @@ public class MainUI : MonoBehaviour
             bossBar.value = PlayerPrefs.GetFloat(PlayerDataInfo.data_main_boss_Info);
             bossBar.max = boss_data.Blood;
             bossBar.visible = true;
-            GameObject em = Resources.Load("jiemain_Boss/" + boss_data.Prefab) as GameObject;
-            GameObject gm = Instantiate(em);
-            gm.transform.localPosition = new Vector3(0, 0, 1500);
-            gm.transform.localEulerAngles = new Vector3(-20, 35, -12);
-            gm.GetComponent<BossItem>().boss_Total_bldod = boss_data.Blood;
-            gm.GetComponent<BossItem>().boss_blood = PlayerPrefs.GetFloat(PlayerDataInfo.data_main_boss_Info);
-            gm.GetComponent<BossItem>().boss_attack = boss_data.Attain;
-            gm.GetComponent<BossItem>().boss_id = int.Parse(level[1]);
+            GameObject bossPrefab = Resources.Load("jiemain_Boss/" + boss_data.Prefab) as GameObject;
+            GameObject bossObject = Instantiate(bossPrefab);
+            bossObject.transform.localPosition = new Vector3(0, 0, 1500);
+            bossObject.transform.localEulerAngles = new Vector3(-20, 35, -12);
+            bossObject.GetComponent<BossItem>().boss_Total_bldod = boss_data.Blood;
+            bossObject.GetComponent<BossItem>().boss_blood = PlayerPrefs.GetFloat(PlayerDataInfo.data_main_boss_Info);
+            bossObject.GetComponent<BossItem>().boss_attack = boss_data.Attain;
+            bossObject.GetComponent<BossItem>().boss_id = int.Parse(level[1]);
             if (pos_boss_Warp == null)
             {
                 pos_boss_Warp = new GoWrapper();
             }
             Destroy(pos_boss_Warp.wrapTarget);
-            pos_boss_Warp.wrapTarget = gm;
+            pos_boss_Warp.wrapTarget = bossObject;
             graph_boss.SetNativeObject(pos_boss_Warp);
         }
         else
         {
-            GameObject bo = Resources.Load("baoxiang/baoxiang") as GameObject;
-            GameObject bosss = Instantiate(bo);
-            bosss.tag = "Untagged";
-            bosss.transform.localPosition = new Vector3(0, 0, 1500);
-            bosss.transform.localEulerAngles = new Vector3(-20, 35, -12);
-            bosss.AddComponent<BaoXiangItem>();
-            bosss.transform.localScale = Vector3.one * 55;
-            bosss.GetComponent<BaoXiangItem>().isMainBox = true;
+            GameObject boxPrefab = Resources.Load("baoxiang/baoxiang") as GameObject;
+            GameObject box = Instantiate(boxPrefab);
+            box.tag = "Untagged";
+            box.transform.localPosition = new Vector3(0, 0, 1500);
+            box.transform.localEulerAngles = new Vector3(-20, 35, -12);
+            box.AddComponent<BaoXiangItem>();
+            box.transform.localScale = Vector3.one * 55;
+            box.GetComponent<BaoXiangItem>().isMainBox = true;
             if (pos_boss_Warp != null)
             {
                 Destroy(pos_boss_Warp.wrapTarget);
@@ -2502,7 +2502,7 @@ public class MainUI : MonoBehaviour
                 pos_boss_Warp = new GoWrapper();
             }
             Destroy(pos_boss_Warp.wrapTarget);
-            pos_boss_Warp.wrapTarget = bosss;
+            pos_boss_Warp.wrapTarget = box;
             graph_boss.SetNativeObject(pos_boss_Warp);
         }
         for (int i = 1; i <= 3; i++)
@@ -2638,12 +2638,12 @@ public class MainUI : MonoBehaviour
         if (int.Parse(heroid) > 0)
         {
             gcom_main_ui.GetChild("dia_dian" + index).visible = false;
-            GameObject bosss = Instantiate(Resources.Load("Effects/EvilDeath", typeof(GameObject)) as GameObject);
-            bosss.transform.localPosition = new Vector3(0, 0, -50);
-            bosss.transform.localEulerAngles = new Vector3(-104, 0, 0);
-            bosss.transform.localScale = Vector3.one * 114;
-            OnMainHeroDieEffect(bosss, index, false);
-            Destroy(bosss, 1f);
+            GameObject spawnEffect = Instantiate(Resources.Load("Effects/EvilDeath", typeof(GameObject)) as GameObject);
+            spawnEffect.transform.localPosition = new Vector3(0, 0, -50);
+            spawnEffect.transform.localEulerAngles = new Vector3(-104, 0, 0);
+            spawnEffect.transform.localScale = Vector3.one * 114;
+            OnMainHeroDieEffect(spawnEffect, index, false);
+            Destroy(spawnEffect, 1f);
             model = Resources.Load("Players/Player" + heroid) as GameObject;
         }
         else if (int.Parse(heroid) == -1)//死亡
@@ -2820,16 +2820,16 @@ public class MainUI : MonoBehaviour
 
     IEnumerator OnCheckHeroDie()
     {
-        bool isAllDie = false;
+        bool notWiped = false;
         int heroNumber = 0;
         for (int i = 1; i <= 3; i++)
         {
             string[] heroInfos = PlayerPrefs.GetString(PlayerDataInfo.data_main_info_hero + i).Split('#');
-            // isAllDie actually means "someone is alive". An empty team also counts as not wiped.
+            // notWiped is set when someone is alive. An empty team also counts as not wiped.
             // Only a team that has characters and none alive triggers the reset.
             if (int.Parse(heroInfos[1]) > 0 && float.Parse(heroInfos[2]) > 0)
             {
-                isAllDie = true;
+                notWiped = true;
             }
             if (int.Parse(heroInfos[1]) > 0)
             {
@@ -2838,9 +2838,9 @@ public class MainUI : MonoBehaviour
         }
         if (heroNumber == 0)
         {
-            isAllDie = true;
+            notWiped = true;
         }
-        if (!isAllDie)
+        if (!notWiped)
         {
             OnBackSmallLevel();
             OnBossShow(1);
@@ -2877,7 +2877,7 @@ public class MainUI : MonoBehaviour
     public void OnTimeSeed()
     {
         OnSetRedPoint();
-        bool isAttackTip = false;
+        bool hasTarget = false;
         int targetHero = 0;
         attack_pos += 1;
         // Attacks rotate through slots 1→2→3. Up to three positions are tried so an empty or dead
@@ -2890,12 +2890,12 @@ public class MainUI : MonoBehaviour
             {
                 if (mianHeroItem[i].hero_blood > 0)
                 {
-                    isAttackTip = true;
+                    hasTarget = true;
                     targetHero = i;
                 }
             }
         }
-        if (!isAttackTip)
+        if (!hasTarget)
         {
             attack_pos += 1;
             attack_pos = attack_pos > 3 ? 1 : attack_pos;
@@ -2905,13 +2905,13 @@ public class MainUI : MonoBehaviour
                 {
                     if (mianHeroItem[i].hero_blood > 0)
                     {
-                        isAttackTip = true;
+                        hasTarget = true;
                         targetHero = i;
                     }
                 }
             }
         }
-        if (!isAttackTip)
+        if (!hasTarget)
         {
             attack_pos += 1;
             attack_pos = attack_pos > 3 ? 1 : attack_pos;
@@ -2921,13 +2921,13 @@ public class MainUI : MonoBehaviour
                 {
                     if (mianHeroItem[i].hero_blood > 0)
                     {
-                        isAttackTip = true;
+                        hasTarget = true;
                         targetHero = i;
                     }
                 }
             }
         }
-        if (isAttackTip)
+        if (hasTarget)
         {
             mianHeroItem[targetHero].OnAttackBoss();
         }
@@ -2939,14 +2939,14 @@ public class MainUI : MonoBehaviour
     /// </summary>
     void OnChangeBossBackgorund()
     {
-        int _index = PlayerPrefs.GetInt(PlayerDataInfo.data_main_scene_change_id);
-        _index++;
-        if (_index > 3)
+        int bgId = PlayerPrefs.GetInt(PlayerDataInfo.data_main_scene_change_id);
+        bgId++;
+        if (bgId > 3)
         {
-            _index = 1;
+            bgId = 1;
         }
-        OnShowBackGorund(_index);//设置背景
-        PlayerPrefs.SetInt(PlayerDataInfo.data_main_scene_change_id, _index);
+        OnShowBackGorund(bgId);//设置背景
+        PlayerPrefs.SetInt(PlayerDataInfo.data_main_scene_change_id, bgId);
     }
     /// <summary>
     /// 切换背景  替换=
