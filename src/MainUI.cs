@@ -772,8 +772,8 @@ public class MainUI : MonoBehaviour
         // coordinates, so the cut-out matches wherever the button sits.
         var rect = button.TransformRect(new Rect(0, 0, button.width, button.height), _guideLayer);
         var window = _guideLayer.GetChild("window");
-        window.size = new Vector2((int)+rect.size.x, (int)rect.size.y) * 1.0f;
-        window.TweenMove(new Vector2((int)+rect.position.x, (int)rect.position.y), 0.5f);
+        window.size = new Vector2((int)rect.size.x, (int)rect.size.y);
+        window.TweenMove(new Vector2((int)rect.position.x, (int)rect.position.y), 0.5f);
         _guideLayer.visible = true;
     }
 
@@ -1466,7 +1466,7 @@ public class MainUI : MonoBehaviour
             PlayerPrefs.SetString(PlayerDataInfo.data_merge_type + btn.name, "1" + "#" + liftId + "#" + pos1_boss);
         }
         // Returns false when every cell is full or reserved, so callers do not spend a drop.
-        return btn == null ? false : true;
+        return btn != null;
     }
 
     float f_min_lift_time;
@@ -2990,8 +2990,7 @@ public class MainUI : MonoBehaviour
             // Lines are separated by "_". Entry 0 is skipped, and one of the rest is picked at
             // random.
             string[] logs = InitData.cfg_dialogData_list[_logType].Split('_');
-            string text = MathChange.OnChangeString(logs[UnityEngine.Random.Range(1, logs.Length)]);
-            gcom_main_ui.GetChild(_txtName).text = text;
+            gcom_main_ui.GetChild(_txtName).text = MathChange.OnChangeString(logs[UnityEngine.Random.Range(1, logs.Length)]);
             gcom_main_ui.GetChild(_activeName).visible = true;
             GTween.DelayedCall(10).OnComplete(() =>
             {
