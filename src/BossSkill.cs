@@ -19,7 +19,7 @@ public class BossSkill : GComponent
     /// <summary>
     /// 获得特效
     /// </summary>
-    public void ShowMessage(string effectName)
+    public void ShowEffect(string effectName)
     {
 
         var effect = this.GetChild("effect").asGraph;

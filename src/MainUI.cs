@@ -1831,7 +1831,7 @@ public class MainUI : MonoBehaviour
         var sound = Instantiate(Resources.Load("Audios/jiguangfashe_clip", typeof(AudioSource))) as AudioSource;
         sound.Play();
         Destroy(sound.gameObject, 3);
-        skill.ShowMessage(InitData.cfg_heroBase_list[heroId + 1000].EffectName);
+        skill.ShowEffect(InitData.cfg_heroBase_list[heroId + 1000].EffectName);
         skill.sortingOrder = 1;
         skill.position = pos + new Vector3(-20, 100);
         GRoot.inst.AddChild(skill);
@@ -2356,7 +2356,7 @@ public class MainUI : MonoBehaviour
     public void OnCheckOfflineOpen()
     {
         Debug.Log("是否打开离线收益--------------------" + PlayerPrefs.GetInt(PlayerDataInfo.data_gudie_zhandou));
-        BigInteger offLine = TimeManger.DateStringFromNow(PlayerPrefs.GetString(PlayerDataInfo.data_player_offline_time));
+        BigInteger offLine = TimeManger.OfflineMoneyFromNow(PlayerPrefs.GetString(PlayerDataInfo.data_player_offline_time));
         // Offline earnings are offered only after the merge tutorial is finished.
         if (offLine > 0 && PlayerPrefs.GetInt(PlayerDataInfo.data_gudie_zhandou) >= 2)
         {

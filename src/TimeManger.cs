@@ -43,7 +43,7 @@ public static class TimeManger
     /// Gold earned while away: the seconds since the stored time stamp times the income a second
     /// (data_shouyi_money); 0 when no time has passed or a value can't be read.
     /// </summary>
-    public static BigInteger DateStringFromNow(string stored)
+    public static BigInteger OfflineMoneyFromNow(string stored)
     {
         long then;
         BigInteger income;

@@ -145,7 +145,7 @@ public class OwnClassesTests
         LiveGame.Tap("SetUI/btn_close");
     }
 
-    // TimeManger.DateStringFromNow: an offline stamp that can't be read is worth nothing, so Main's load offers
+    // TimeManger.OfflineMoneyFromNow: an offline stamp that can't be read is worth nothing, so Main's load offers
     // no offline gold (the seconds-away payout and a stamp in the future are StartupTests' focus and offline tests).
     [Fact]
     public void AnUnreadableOfflineStampOffersNothing()
